@@ -1,0 +1,9 @@
+namespace COCKTAILPARTY.Properties {
+    
+    
+    internal sealed class Settings {
+        
+        public Settings() {
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Input;
+
+namespace Sasquatch.fx
+{
+    public class Bloom
+    {
+        private static Effect bloomfx;
+        private static SpriteBatch spriteBatch;
+        private static Texture2D gradient;
+
+        private int width, height;
+        private Vector2 Pan;
+        private float Zoom;
+        private Texture2D dummyTexture;
+        private GraphicsDevice gd;
+
+        public static void setFX(Effect f) { bloomfx = f; }
+        public static void setSpriteBatch(SpriteBatch sb) { spriteBatch = sb; }
+        public static void setGradient(Texture2D t) { gradient = t; }
+
+        public Bloom(int w, int h, Vector2 pan, float zoom)
+        {
+            width = w;
+            height = h;
+
+            Pan = pan;
+            Zoom = zoom;
+
+            RenderTarget2D RT = (RenderTarget2D)spriteBatch.GraphicsDevice.GetRenderTarget(0);
+            dummyTexture = RT.GetTexture();
+
+        }
+
+        public void paint()
+        {
+            bloomfx.CurrentTechnique = bloomfx.Techniques["Bloom"];
+
+            spriteBatch.End();
+            spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
+
+            // Start the effect.
+            bloomfx.Begin();
+
+            // Start the pass
+            bloomfx.CurrentTechnique.Passes[0].Begin();
+
+            // Draw a fullscreen sprite to apply the fx
+            spriteBatch.Draw(dummyTexture, Vector2.Zero, Color.White);
+
+            spriteBatch.End();
+
+            // End the pass
+            bloomfx.CurrentTechnique.Passes[0].End();
+
+            // End the effect
+            bloomfx.End();
+
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
+
+
+        }
+    }
+}

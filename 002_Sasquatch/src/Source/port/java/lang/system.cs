@@ -1,0 +1,17 @@
+using System;
+
+namespace java.lang
+{
+	public static class system
+	{
+		public static void  gc()
+		{
+		}
+
+		public static long currentTimeMillis()
+		{
+			// Doesn't take leap seconds into account
+			return (System.DateTime.Now.Ticks/10000);
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using System.IO;
+
+namespace java.io
+{
+	public abstract class InputStream : Stream
+	{
+        public static InputStream getResourceAsStream(string file){
+            Stream o = new FileStream(file, FileMode.Open, FileAccess.Read);
+            return (InputStream)o;
+        }
+	}
+}

@@ -1,0 +1,163 @@
+using System;
+using System.Text;
+using System.IO;
+
+namespace javax.microedition.rms
+{
+    public class RecordStore
+    {
+        static FileStream fs;
+        byte[] dat;
+        int[] header;
+        java.util.Vector db;
+        static string recordStoreName;
+
+        public RecordStore(string StoreName){
+            recordStoreName = StoreName;
+            db = new java.util.Vector();
+            header = new int[64];
+            if (!File.Exists(recordStoreName)) return;
+            fs = File.Open(recordStoreName, FileMode.Open, FileAccess.Read);
+            for (int i = 0; i < 64; i++)
+            {
+                byte[] tmp = new byte[4];
+                fs.Read(tmp, 0, 4);
+                int val = BitConverter.ToInt32(tmp,0);
+                header[i] = val;
+            }
+
+            int addr = 256;
+            foreach (int val in header)
+            {
+                if (val == 0) break;
+                byte[] buffer = new byte[val - addr];
+                fs.Read(buffer, 0, val - addr);
+                db.addElement(buffer);
+                addr = val;
+            }
+            fs.Close();
+        }
+        //Adds a new record to the record store.
+        public int addRecord(byte[] data, int offset, int numBytes){
+            int id = db.Add(data);
+            return id;
+        }
+
+        //Close a record store.
+        public void closeRecordStore(){
+            fs = File.Open(recordStoreName, FileMode.Create, FileAccess.ReadWrite);
+            Array.Clear(header, 0, header.Length);
+            int data = 0;
+            int last = 0;
+            //calculate header
+            foreach (byte[] curr in db)
+            {
+                header[data] = curr.Length + last + 256;
+                last += curr.Length;
+                data++;
+            }
+            //write header
+            int addr=0;
+            foreach(int val in header)
+            {
+                byte[] out_header = BitConverter.GetBytes(val);
+                fs.Write(out_header, 0, 4);
+                addr += 4;
+            }
+            
+            //write content
+            foreach (byte[] curr in db)
+            {
+                fs.Write(curr, 0, curr.Length);
+            }
+            fs.Close();
+        }
+
+        //Deletes the record from the record store.
+        public void deleteRecord(int recordId){
+            db.removeElementAt(recordId);
+        }
+
+        public static void deleteRecordStore(string recordStoreName){}
+
+        //Returns the current time, in the format used by System.currentTimeMillis().
+        public long getLastModified(){
+            return java.lang.system.currentTimeMillis();
+        }
+
+        //Returns the name for this record store.
+        public string getName(){
+            return recordStoreName;
+        }
+
+        //Returns the record ID which will be assigned to the next record added to this record store.
+        public int getNextRecordID(){
+            return db.size();
+        }
+
+        //Returns the number of records currently in this record store.
+        public int getNumRecords(){
+            return db.size();
+        }
+
+        //Returns a copy of the data stored in the given record.
+        public byte[] getRecord(int recordId){
+            return (byte[])db.elementAt(recordId);
+        }
+
+        public int getRecord(int recordId, byte[] buffer, int offset){
+            return 0;
+        }
+
+        //Returns the size (in bytes) of the given record.
+        public int getRecordSize(int recordId){
+            return ((byte[])db.elementAt(recordId)).GetLength(0);
+        }
+
+        //Returns the amount of space, in bytes, that the record store occupies.
+        public int getSize(){
+            return 5120;
+        }
+
+        //get space available
+        public int getSizeAvailable(){
+            return 10240;
+        }
+
+        //Returns the version of this record store.
+        public int getVersion(){
+            return 1;
+        }
+
+        //Returns an array of the names of record stores owned by the MIDlet suite.
+        static string[] listRecordStores(){
+            string[] test = new string[1];
+            test[0] = recordStoreName;
+            return test;
+        }
+
+        //Open a record store associated with the given MIDlet suite.
+        public static RecordStore openRecordStore(string recordStoreName, bool createIfNecessary){
+            return new RecordStore(recordStoreName);
+        }
+
+        //Open a record store associated with the given MIDlet suite.
+        public static RecordStore openRecordStore(string recordStoreName, bool createIfNecessary, int authmode, bool writable){
+            return new RecordStore(recordStoreName);
+        }
+
+        //Open a record store associated with the named MIDlet suite.
+        public static RecordStore openRecordStore(string recordStoreName, string vendorName, string suiteName){
+            return new RecordStore(recordStoreName);
+        }
+
+        private void setMode(int authmode, bool writable)
+        {
+        }
+
+        //Sets the data in the given record.
+        public void setRecord(int recordId, byte[] newData, int offset, int numBytes){
+            db.setElementAt(newData, recordId);
+        }
+    }
+}
