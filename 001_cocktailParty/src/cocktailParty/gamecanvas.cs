@@ -8,7 +8,6 @@ using Sasquatch.helpers.effects;
 using com.RP.gui;
 using Microsoft.Xna.Framework;
 using com.RP.custom.media;
-using Sasquatch.rpg;
 using Sasquatch.fx;
 
 using DateTime = System.DateTime;

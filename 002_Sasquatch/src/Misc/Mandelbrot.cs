@@ -50,8 +50,7 @@ namespace Sasquatch.fx
         {
             Mandelbrotfx.CurrentTechnique = Mandelbrotfx.Techniques["TLyapunov"];
             spriteBatch.End();
-            spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
-            Mandelbrotfx.Begin();
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Opaque);
             Mandelbrotfx.Parameters["Tex"].SetValue(gradient);
             Mandelbrotfx.Parameters["Iterations"].SetValue(32);
             Mandelbrotfx.Parameters["Pan"].SetValue(Pan);
@@ -59,14 +58,12 @@ namespace Sasquatch.fx
             Mandelbrotfx.Parameters["Aspect"].SetValue(aspectRatio);
             Mandelbrotfx.Parameters["xStart"].SetValue(xStart);
             Mandelbrotfx.Parameters["WarmUp"].SetValue((int)WarmUp);
-            Mandelbrotfx.CurrentTechnique.Passes[0].Begin();
+            Mandelbrotfx.CurrentTechnique.Passes[0].Apply();
             spriteBatch.Draw(dummyTexture, Vector2.Zero, Color.Black);
             Zoom += 0.005f;
             Pan += new Vector2(0.0005f,0);
             spriteBatch.End();
-            Mandelbrotfx.CurrentTechnique.Passes[0].End();
-            Mandelbrotfx.End();
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
         }
     }
 }

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Input;
 using javax.microedition.lcdui;
 using COCKTAILPARTY;
 using javax.microedition.media;
-using Sasquatch.helpers.Particles;
 using javax.microedition.lcdui.game;
 
 using Microsoft.Xna.Framework.Storage;
@@ -201,7 +200,7 @@ namespace COCKTAILPARTY
             base.Draw(gameTime);
         }
 
-        protected override void OnExiting(object sender, EventArgs args)
+        protected override void OnExiting(object sender, ExitingEventArgs args)
         {
         }
 

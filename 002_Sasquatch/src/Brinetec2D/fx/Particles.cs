@@ -294,7 +294,7 @@ namespace Sasquatch.fx
                     case PARTICLE_TYPE_SPARKSRAINING:
                         if (p[6] == 0 || java.lang.system.currentTimeMillis() - p[4] <= p[6])
                         {
-                            SB.Draw((Texture2D)pics[(int)p[5]], new Vector2((float)(p[0] + g.getTranslateX()), (float)(p[1] + g.getTranslateY())), null, Microsoft.Xna.Framework.Graphics.Color.White);
+                            SB.Draw((Texture2D)pics[(int)p[5]], new Vector2((float)(p[0] + g.getTranslateX()), (float)(p[1] + g.getTranslateY())), null, Microsoft.Xna.Framework.Color.White);
 
                             p[0] += p[2];
                             p[1] += p[3];
@@ -316,7 +316,7 @@ namespace Sasquatch.fx
                         SB.Draw((Texture2D)pics[(int)p[5]],
                             new Vector2((float)(p[0] + g.getTranslateX()), (float)(p[1] + g.getTranslateY())),
                             null,
-                            Microsoft.Xna.Framework.Graphics.Color.White,
+                            Microsoft.Xna.Framework.Color.White,
                             1.0f,
                             Vector2.Zero,
                             (float)p[4],
@@ -353,7 +353,7 @@ namespace Sasquatch.fx
                             SB.Draw((Texture2D)pics[(int)p[5]],
                                 new Vector2((float)(p[0] + g.getTranslateX()), (float)(p[1] + g.getTranslateY())),
                                 null,
-                                Microsoft.Xna.Framework.Graphics.Color.White);
+                                Microsoft.Xna.Framework.Color.White);
 
                             p[0] += p[2];
                             p[1] += p[3];
@@ -558,7 +558,7 @@ namespace Sasquatch.fx
                 Rectangle aux = new Rectangle(xx, yy, frameWidth, frameHeight);
                 pic.GetData<Color>(0, aux, pics_pixels[k], 0, frameWidth * frameHeight);
                 pics[k] = new javax.microedition.lcdui.Image(pic.GraphicsDevice, frameWidth, frameHeight,
-                   pic.LevelCount, pic.TextureUsage, pic.Format);
+                   pic.LevelCount > 1, pic.Format);
                 pics[k].SetData<Color>(pics_pixels[k]);
             }
             if (pic.getWidth() * pic.getHeight() > 2000000)

@@ -29,8 +29,8 @@ namespace Sasquatch.fx
             Pan = pan;
             Zoom = zoom;
 
-            RenderTarget2D RT = (RenderTarget2D)spriteBatch.GraphicsDevice.GetRenderTarget(0);
-            dummyTexture = RT.GetTexture();
+            RenderTarget2D RT = (RenderTarget2D)spriteBatch.GraphicsDevice.GetRenderTargets()[0].RenderTarget;
+            dummyTexture = RT;
 
         }
 
@@ -39,26 +39,17 @@ namespace Sasquatch.fx
             bloomfx.CurrentTechnique = bloomfx.Techniques["Bloom"];
 
             spriteBatch.End();
-            spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
-
-            // Start the effect.
-            bloomfx.Begin();
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Opaque);
 
             // Start the pass
-            bloomfx.CurrentTechnique.Passes[0].Begin();
+            bloomfx.CurrentTechnique.Passes[0].Apply();
 
             // Draw a fullscreen sprite to apply the fx
             spriteBatch.Draw(dummyTexture, Vector2.Zero, Color.White);
 
             spriteBatch.End();
 
-            // End the pass
-            bloomfx.CurrentTechnique.Passes[0].End();
-
-            // End the effect
-            bloomfx.End();
-
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
 
 
         }

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Sasquatch;
 using Sasquatch.helpers;
-using Sasquatch.screens;
 
 namespace COCKTAILPARTY
 {

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;
 using Sasquatch;
 using Sasquatch.helpers;
-using Sasquatch.screens;
 using Image = javax.microedition.lcdui.Image;
 
 namespace com.RP.gui

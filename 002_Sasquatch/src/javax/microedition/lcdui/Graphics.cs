@@ -105,12 +105,12 @@ namespace javax.microedition.lcdui
             {
                 case BLEND_ALPHABLEND:
                     spriteBatch.End();
-                    spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
                     break;
                 case BLEND_ADDITIVE:
                     spriteBatch.End();
-                    spriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Deferred, SaveStateMode.None);
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
 
                     break;
             }
@@ -203,7 +203,7 @@ namespace javax.microedition.lcdui
             float Rotation = MathHelper.ToRadians((float)rot);
             SpriteEffects FlipXY = SpriteEffects.None;
 
-            Color TempColor = new Color(0xff, 0xff, 0xff, (byte)((float)alpha * GlobalALPHA));
+            Color TempColor = new Color((byte)0xff, (byte)0xff, (byte)0xff, (byte)((float)alpha * GlobalALPHA));
             Color ShadowColor = new Color((byte)0x40, (byte)0x40, (byte)0x40, (byte)(120 * GlobalALPHA));
 
             switch (transformation)
@@ -234,7 +234,6 @@ namespace javax.microedition.lcdui
 
             /* New Clipping code */
 
-            GraphicsDevice.RenderState.ScissorTestEnable = true;
             Rectangle ClipMask = new Rectangle(clipX + translateX, clipY + translateY, clipW, clipH);
             Rectangle SourceMask = new Rectangle(0, 0, img.getWidth(), img.getHeight());
 
@@ -410,10 +409,6 @@ namespace javax.microedition.lcdui
             byte cG = (byte)((COLOR & 0xFF00) >> 0x8);
             byte cB = (byte)(COLOR & 0xFF);
 
-            this.spriteBatch.GraphicsDevice.RenderState.ScissorTestEnable = true;
-            spriteBatch.GraphicsDevice.RenderState.AlphaTestEnable = true;
-            spriteBatch.GraphicsDevice.RenderState.AlphaBlendEnable = true;
-
             Vector2 DestPosition = new Vector2(x, y);
             DestPosition += (Vector2.One - z) * f.MeasureString(s) / 2f;
 
@@ -443,16 +438,12 @@ namespace javax.microedition.lcdui
 
             Debug.WriteLine("paint on: " + (buffer2use + 1));
 
-            GraphicsDevice.SetRenderTarget(0, backBuffer[++buffer2use]);
-            backBufferTexture[buffer2use - 1] = backBuffer[buffer2use - 1].GetTexture();
+            GraphicsDevice.SetRenderTarget(backBuffer[++buffer2use]);
+            backBufferTexture[buffer2use - 1] = backBuffer[buffer2use - 1];
 
-            GraphicsDevice.Clear(Color.TransparentWhite);
+            GraphicsDevice.Clear(Color.Transparent);
 
-            GraphicsDevice.RenderState.AlphaTestEnable = true;
-            GraphicsDevice.RenderState.AlphaBlendEnable = true;
-            GraphicsDevice.RenderState.ScissorTestEnable = true;
-
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
         }
 
@@ -470,21 +461,21 @@ namespace javax.microedition.lcdui
             if (fx != null)
                 if (fx.Enabled)
                 {
-                    GraphicsDevice.SetRenderTarget(0, fxBuffer);
-                    GraphicsDevice.Clear(Color.TransparentWhite);
+                    GraphicsDevice.SetRenderTarget(fxBuffer);
+                    GraphicsDevice.Clear(Color.Transparent);
                 }
 
-            GraphicsDevice.SetRenderTarget(0, backBuffer[--buffer2use]);
+            GraphicsDevice.SetRenderTarget(backBuffer[--buffer2use]);
 
             if (fx != null && fx.Enabled)
             {
-                backBufferTexture[buffer2use + 1] = fxBuffer.GetTexture();
+                backBufferTexture[buffer2use + 1] = fxBuffer;
             }
             else
             {
-                backBufferTexture[buffer2use + 1] = backBuffer[buffer2use + 1].GetTexture();
+                backBufferTexture[buffer2use + 1] = backBuffer[buffer2use + 1];
             }
-            GraphicsDevice.Clear(Color.TransparentWhite);
+            GraphicsDevice.Clear(Color.Transparent);
 
             int x = 0; int y = 0;
             int rotation = 0;
@@ -498,7 +489,7 @@ namespace javax.microedition.lcdui
             Color ShadowColor = new Color(25, 25, 25, 180);
 
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             spriteBatch.Draw(backBufferTexture[buffer2use], new Vector2(x, y), null, TempColor, Rotation, imgRefP, 1f, FlipXY, 0f);
 
@@ -523,7 +514,7 @@ namespace javax.microedition.lcdui
             }
             else
                 if (superimpose)
-                    spriteBatch.Draw(backBufferTexture[buffer2use + 1], toDraw, SourceMask, new Color(DIMMER, DIMMER, DIMMER, 255), Rotation, TempRefP2, ZoomFactor, FlipXY, 0f);
+                    spriteBatch.Draw(backBufferTexture[buffer2use + 1], toDraw, SourceMask, new Color(DIMMER, DIMMER, DIMMER, (byte)255), Rotation, TempRefP2, ZoomFactor, FlipXY, 0f);
 
 
             if (enableAreaZoom)
@@ -535,7 +526,7 @@ namespace javax.microedition.lcdui
                 ALPHA = 192;
 
                 spriteBatch.End();
-                spriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Deferred, SaveStateMode.None);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
 
                 fillRect(destAreaZ.X - 10 - translateX, destAreaZ.Y - 10 - translateY, destAreaZ.Width + 20, destAreaZ.Height + 20);
 
@@ -544,7 +535,7 @@ namespace javax.microedition.lcdui
 
                 spriteBatch.End();
 
-                spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
                 spriteBatch.Draw(backBufferTexture[buffer2use + 1], destAreaZ, sourceAreaZ, TempColor);
 
                 enableAreaZoom = false;

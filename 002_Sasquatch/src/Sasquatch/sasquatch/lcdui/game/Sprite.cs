@@ -385,8 +385,8 @@ namespace javax.microedition.lcdui.game
 
                     if ((indexA >= 0) && (indexA < dataA.Length) && (indexB >= 0) 
                                     && (indexB < dataB.Length)) {
-                        Microsoft.Xna.Framework.Graphics.Color a = dataA[indexA];
-                        Microsoft.Xna.Framework.Graphics.Color b = dataB[indexB];
+                        Microsoft.Xna.Framework.Color a = dataA[indexA];
+                        Microsoft.Xna.Framework.Color b = dataB[indexB];
                         if ((a.A != 0) && (b.A != 0)) {
                             return true;
                         }
@@ -450,14 +450,14 @@ namespace javax.microedition.lcdui.game
                 int posy = i / numCols;
                 int CuadroX = frameWidth * posx;
                 int CuadroY = frameHeight * posy;
-                this.pics_pixels[i] = new Microsoft.Xna.Framework.Graphics.Color
+                this.pics_pixels[i] = new Microsoft.Xna.Framework.Color
                                 [frameWidth * frameHeight];
                 Rectangle croppedPicRectangle = new Rectangle(CuadroX, CuadroY,
                                 frameWidth, frameHeight);
                 this.pic.GetData(0, croppedPicRectangle, this.pics_pixels[i], 0,
                                 (frameWidth * frameHeight));
                 this.pics[i] = new javax.microedition.lcdui.Image(this.pic.GraphicsDevice,
-                                frameWidth, frameHeight, this.pic.LevelCount, this.pic.TextureUsage, this.pic.Format);
+                                frameWidth, frameHeight, this.pic.LevelCount > 1, this.pic.Format);
                 this.pics[i].SetData(this.pics_pixels[i]);
             }
             this.isGifType = true;

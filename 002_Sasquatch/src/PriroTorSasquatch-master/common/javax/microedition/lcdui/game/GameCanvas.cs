@@ -29,7 +29,7 @@ namespace javax.microedition.lcdui.game
 		public static int GAME_C = 8;
 		public static int GAME_D = 9;
 		public static int STICK_LEFT = 10;
-		public int player;
+		public PlayerIndex player;
 
 		public static int STICK_LEFT_V_value = 0;
 		public static int STICK_LEFT_H_value = 0;
@@ -109,10 +109,10 @@ namespace javax.microedition.lcdui.game
 		public Vector2 P2_LSTICK;
 		public Vector2 P2_RSTICK;
 
-		public bool P1_LT;
-		public bool P1_RT;
+		public float P1_LT;
+		public float P1_RT;
 
-		public PlayerIndex P1;
+		public static PlayerIndex P1;
 		public PlayerIndex P2;
 
 		static bool foundP1 = false;
@@ -169,13 +169,13 @@ namespace javax.microedition.lcdui.game
 			int surfaceY = pamas.BackBufferHeight;
 
 			this.backTarget = new RenderTarget2D[3];
-			this.backTarget [0] = new RenderTarget2D (this.g.GraphicsDevice, surfaceX, surfaceY, 1, pamas.BackBufferFormat);
-			this.backTarget [1] = new RenderTarget2D (this.g.GraphicsDevice, surfaceX, surfaceY, 1, pamas.BackBufferFormat);
-			this.backTarget [2] = new RenderTarget2D (this.g.GraphicsDevice, surfaceX, surfaceY, 1, pamas.BackBufferFormat);
+			this.backTarget [0] = new RenderTarget2D (this.g.GraphicsDevice, surfaceX, surfaceY, false, pamas.BackBufferFormat, DepthFormat.None);
+			this.backTarget [1] = new RenderTarget2D (this.g.GraphicsDevice, surfaceX, surfaceY, false, pamas.BackBufferFormat, DepthFormat.None);
+			this.backTarget [2] = new RenderTarget2D (this.g.GraphicsDevice, surfaceX, surfaceY, false, pamas.BackBufferFormat, DepthFormat.None);
 
 			this.renderTarget = this.backTarget[0];
 
-			this.fxBuffer = new RenderTarget2D(this.g.GraphicsDevice, surfaceX, surfaceY, 1, pamas.BackBufferFormat);
+			this.fxBuffer = new RenderTarget2D(this.g.GraphicsDevice, surfaceX, surfaceY, false, pamas.BackBufferFormat, DepthFormat.None);
 
 			this.g.setFrameBuffers (this.backTarget, this.fxBuffer, this.renderTarget);
 		}
@@ -216,21 +216,18 @@ namespace javax.microedition.lcdui.game
 			keyPoll ();
 
             this.GraphicsDevice.Viewport = this.defaultViewport;
-			g.GraphicsDevice.SetRenderTarget( 0, renderTarget );
+			g.GraphicsDevice.SetRenderTarget( renderTarget );
 
 			g.GraphicsDevice.Clear(Color.Black);
 
-			this.GraphicsDevice.RenderState.ScissorTestEnable = false;
-			g.GraphicsDevice.RenderState.AlphaTestEnable = true;
-			g.GraphicsDevice.RenderState.AlphaBlendEnable = true;
 
-			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 			paint(g);
 			spriteBatch.End();
 
-			g.GraphicsDevice.SetRenderTarget( 0, (RenderTarget2D)null );
+			g.GraphicsDevice.SetRenderTarget( (RenderTarget2D)null );
 
-			capturedTexture = this.renderTarget.GetTexture();
+			capturedTexture = this.renderTarget;
 		}
 
 		public void flushGraphics()
@@ -658,11 +655,8 @@ namespace javax.microedition.lcdui.game
 			point.Y = GameConstants.SCREENOFFSETY;
 
 				base.GraphicsDevice.Clear (Color.Black);
-				base.GraphicsDevice.RenderState.AlphaTestEnable = true;
-				base.GraphicsDevice.RenderState.AlphaBlendEnable = true;
-				base.GraphicsDevice.RenderState.ScissorTestEnable = false;
 
-				this.spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, matrix);
+				this.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, null, null, null, null, matrix);
 
 				if (capturedTexture != null)
 					spriteBatch.Draw (capturedTexture, point, Color.White);
@@ -676,7 +670,7 @@ namespace javax.microedition.lcdui.game
 		{
 			string fileLocation;
 
-			fileLocation = Path.Combine(StorageContainer.TitleLocation, "Content" +"\\"+ filename);
+			fileLocation = Path.Combine(StorageContainer.TitleLocation, "Content", filename);
 			return File.Open(fileLocation, FileMode.Open, FileAccess.Read);
 		}
 	}
