@@ -1,0 +1,7 @@
+namespace Sasquatch.helpers.input
+{
+	public enum GamePadKeys
+	{
+		A, B, X, Start, LeftShoulder, RightShoulder, Up, Down, Left, Right
+	}
+}
