@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.Reflection;
 using System.Threading;
+using com.RP.gui;
 using COCKTAILPARTY;
+using javax.microedition.lcdui.game;
 using Sasquatch.helpers;
 using Xunit;
 
@@ -27,6 +30,7 @@ namespace CocktailParadise.Tests
         {
             new Thread(() =>
             {
+                CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
                 GameConstants.IsFullScreen = false;
                 GameConstants.BackBufferW = GameConstants.ScreenW = 1280;
                 GameConstants.BackBufferH = GameConstants.ScreenH = 720;
@@ -64,6 +68,56 @@ namespace CocktailParadise.Tests
         }
 
         public void Dispose() { work.CompleteAdding(); }
+
+        // the menu the program shows, and its state
+        public mainmenu Menu { get { return Priv.get<mainmenu>(Game, "menu"); } }
+        public T M<T>(string field) { return Priv.get<T>(Menu, field); }
+        public int Mode { get { return M<int>("menumode"); } }
+        public int Voice { get { return M<int>("voiceIdx"); } }
+        public string[] Entries { get { return M<string[]>("theMenu"); } }
+
+        // past the splash and the title screen
+        public void Ready()
+        {
+            if (M<long>("startupTime") != -1) Wait(3700);
+            if (!M<bool>("firstKeyPressed")) Key(GameCanvas.FIRE);
+        }
+
+        // the main menu, nothing open, on its first entry
+        public void ToMain()
+        {
+            Ready();
+            for (int i = 0; i < 4 && (Mode != mainmenu.MAINMENUMODE || M<bool>("showCard") || M<bool>("showCredits") || M<bool>("showBuyMeWindow")); i++)
+                Key(GameCanvas.GAME_B);
+            MoveTo(0);
+        }
+
+        public void MoveTo(int index)
+        {
+            while (Voice < index) Key(GameCanvas.RIGHT);
+            while (Voice > index) Key(GameCanvas.LEFT);
+        }
+
+        // selects an entry of the main menu
+        public void Open(int index)
+        {
+            ToMain();
+            MoveTo(index);
+            Key(GameCanvas.FIRE);
+        }
+
+        // the card's text-only view on or off (X toggles it)
+        public void TextOnly(bool on)
+        {
+            if (M<bool>("textOnly") != on) Key(GameCanvas.GAME_A);
+        }
+
+        // the text the card's box holds once the card has zoomed in
+        public string BoxText()
+        {
+            Frames(40);
+            return Priv.get<string>(M<textbox>("box"), "daText");
+        }
     }
 
     [CollectionDefinition("game")]

@@ -336,7 +336,7 @@ namespace javax.microedition.lcdui.game
                 for (int i = 0; i < t.getColumns(); i++) {
                     for (int j = 0; j < t.getRows(); j++) {
 
-                        bool flag = false;
+                        bool flag =
                         Sasquatch.helpers.Utils.intersecate(t.getX() + i * t.getCellWidth(),
                                         t.getY() + j * t.getCellHeight(),
                                         t.getCellWidth(), t.getCellHeight(),
