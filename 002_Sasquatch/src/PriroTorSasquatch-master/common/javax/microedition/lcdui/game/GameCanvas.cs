@@ -220,7 +220,6 @@ namespace javax.microedition.lcdui.game
 
 			g.GraphicsDevice.Clear(Color.Black);
 
-
 			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 			paint(g);
 			spriteBatch.End();
