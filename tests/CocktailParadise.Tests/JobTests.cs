@@ -270,7 +270,7 @@ namespace CocktailParadise.Tests
                 try
                 {
                     Xdo("search --sync --pid " + p.Id + " windowfocus --sync");
-                    Thread.Sleep(5000);
+                    Thread.Sleep(7000);
                     Press("Return");
                     for (int i = 0; i < 11; i++) Press("Right");
                     Press("Return");
