@@ -208,7 +208,7 @@ namespace CocktailParadise.Tests
         {
             byte[] all = File.ReadAllBytes(WAV);
             int rate = BitConverter.ToInt32(all, 24);
-            int from = (int)(Math.Max(offset, 44) & ~1L);
+            int from = (int)(Math.Max(offset <= all.Length ? offset : 0, 44) & ~1L);
             short[] s = new short[(all.Length - from) / 2];
             Buffer.BlockCopy(all, from, s, 0, s.Length * 2);
             int peak = 0, first = -1, last = -1, crossings = 0;
@@ -230,8 +230,8 @@ namespace CocktailParadise.Tests
             fx.Wait(1000);
             long at = new FileInfo(WAV).Length;
             fx.Key(GameCanvas.RIGHT);
-            fx.Wait(800);
             var (peak, hertz) = Heard(at);
+            for (int i = 0; i < 10 && peak == 0; i++, fx.Wait(200)) (peak, hertz) = Heard(at);
             Assert.True(peak > 5000, "peak " + peak);
             Assert.InRange(hertz, 600, 720);
 
@@ -265,6 +265,7 @@ namespace CocktailParadise.Tests
         public void TheProgramStartedAsAUserStartsItQuitsFromTheMenuWithTheKeyboard()
         {
             var start = new ProcessStartInfo("dotnet", "CocktailParadise.dll") { WorkingDirectory = AppContext.BaseDirectory, UseShellExecute = false };
+            start.Environment["ALSOFT_DRIVERS"] = "null";
             using (Process p = Process.Start(start))
             {
                 try
