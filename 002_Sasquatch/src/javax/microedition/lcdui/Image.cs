@@ -11,7 +11,7 @@ namespace javax.microedition.lcdui
         private static ContentManager content;
         private static GraphicsDeviceManager graphicsDeviceManager;
         private static ArrayList contents = new ArrayList();
-        private static Dictionary<string, Image> filled = new Dictionary<string, Image>();
+        private static Dictionary<(int, int, int, int), Image> filled = new Dictionary<(int, int, int, int), Image>();
 
         public Image(GraphicsDevice graphicsDevice, int width, int height, bool mipMap, SurfaceFormat format)
             : base(graphicsDevice, width, height, mipMap, format)
@@ -61,7 +61,7 @@ namespace javax.microedition.lcdui
         /* An image filled with one colour; one image is kept for each size and colour */
         public static Image createImage(int w, int h, int rgb, int alpha)
         {
-            string key = w + "x" + h + ":" + rgb + ":" + alpha;
+            var key = (w, h, rgb, alpha);
             Image img;
             if (filled.TryGetValue(key, out img) && !img.IsDisposed) return img;
 
