@@ -83,13 +83,13 @@ namespace CocktailParadise.Tests
             if (!M<bool>("firstKeyPressed")) Key(GameCanvas.FIRE);
         }
 
-        // the main menu, nothing open, on its first entry
-        public void ToMain()
+        // the main menu, nothing open, on the given entry
+        public void ToMain(int index = 0)
         {
             Ready();
             for (int i = 0; i < 4 && (Mode != mainmenu.MAINMENUMODE || M<bool>("showCard") || M<bool>("showCredits") || M<bool>("showBuyMeWindow")); i++)
                 Key(GameCanvas.GAME_B);
-            MoveTo(0);
+            MoveTo(index);
         }
 
         public void MoveTo(int index)
@@ -101,8 +101,7 @@ namespace CocktailParadise.Tests
         // selects an entry of the main menu
         public void Open(int index)
         {
-            ToMain();
-            MoveTo(index);
+            ToMain(index);
             Key(GameCanvas.FIRE);
         }
 
@@ -127,11 +126,10 @@ namespace CocktailParadise.Tests
     {
         public static T get<T>(object o, string name)
         {
-            Type t = o as Type ?? o.GetType();
             FieldInfo f = null;
-            for (; f == null && t != null; t = t.BaseType)
-                f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
-            return (T)f.GetValue(o is Type ? null : o);
+            for (Type t = o.GetType(); f == null && t != null; t = t.BaseType)
+                f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            return (T)f.GetValue(o);
         }
     }
 }
