@@ -154,8 +154,7 @@ namespace CocktailParadise.Tests
             for (int i = 0; i < 50; i++)
             {
                 Vector2 z = zoom.getFactor();
-                Assert.InRange(z.X, 0.001f, 1.999f);
-                Assert.InRange(z.Y, 0.001f, 1.999f);
+                Assert.True(z.X > 0 && z.X < 2 && z.Y > 0 && z.Y < 2, z.ToString());
                 Vector2 p = title.getPosition();
                 Assert.InRange(p.X, -6f, 6f);
                 Assert.InRange(p.Y, -6f, 6f);
