@@ -11,9 +11,11 @@ namespace javax.microedition.rms
         int[] header;
         java.util.Vector db;
         static string recordStoreName;
+        string storeName;
 
         public RecordStore(string StoreName){
             recordStoreName = StoreName;
+            storeName = StoreName;
             db = new java.util.Vector();
             header = new int[64];
             if (!File.Exists(recordStoreName)) return;
@@ -39,13 +41,16 @@ namespace javax.microedition.rms
         }
         //Adds a new record to the record store.
         public int addRecord(byte[] data, int offset, int numBytes){
-            int id = db.Add(data);
+            if (db.size() >= header.Length) throw new InvalidOperationException("record store full: " + header.Length + " records");
+            byte[] record = new byte[numBytes];
+            Array.Copy(data, offset, record, 0, numBytes);
+            int id = db.Add(record);
             return id;
         }
 
         //Close a record store.
         public void closeRecordStore(){
-            fs = File.Open(recordStoreName, FileMode.Create, FileAccess.ReadWrite);
+            fs = File.Open(storeName, FileMode.Create, FileAccess.ReadWrite);
             Array.Clear(header, 0, header.Length);
             int data = 0;
             int last = 0;
@@ -73,12 +78,12 @@ namespace javax.microedition.rms
             fs.Close();
         }
 
-        //Deletes the record from the record store.
+        //Deletes the record from the record store; its ID stays taken, by an empty record.
         public void deleteRecord(int recordId){
-            db.removeElementAt(recordId);
+            db.setElementAt(new byte[0], recordId);
         }
 
-        public static void deleteRecordStore(string recordStoreName){}
+        public static void deleteRecordStore(string recordStoreName){ File.Delete(recordStoreName); }
 
         //Returns the current time, in the format used by System.currentTimeMillis().
         public long getLastModified(){
@@ -87,7 +92,7 @@ namespace javax.microedition.rms
 
         //Returns the name for this record store.
         public string getName(){
-            return recordStoreName;
+            return storeName;
         }
 
         //Returns the record ID which will be assigned to the next record added to this record store.
@@ -102,11 +107,13 @@ namespace javax.microedition.rms
 
         //Returns a copy of the data stored in the given record.
         public byte[] getRecord(int recordId){
-            return (byte[])db.elementAt(recordId);
+            return (byte[])((byte[])db.elementAt(recordId)).Clone();
         }
 
         public int getRecord(int recordId, byte[] buffer, int offset){
-            return 0;
+            byte[] record = (byte[])db.elementAt(recordId);
+            Array.Copy(record, 0, buffer, offset, record.Length);
+            return record.Length;
         }
 
         //Returns the size (in bytes) of the given record.
@@ -157,7 +164,9 @@ namespace javax.microedition.rms
 
         //Sets the data in the given record.
         public void setRecord(int recordId, byte[] newData, int offset, int numBytes){
-            db.setElementAt(newData, recordId);
+            byte[] record = new byte[numBytes];
+            Array.Copy(newData, offset, record, 0, numBytes);
+            db.setElementAt(record, recordId);
         }
     }
 }
