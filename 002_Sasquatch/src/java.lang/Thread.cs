@@ -9,7 +9,7 @@ namespace java.lang
     {
         private Runnable target;
         private System.Threading.Thread newThread;
-        public Thread() { }
+        public Thread() { newThread = new System.Threading.Thread(new ThreadStart(run)); }
         public Thread(Runnable t)
         {
             target = t;
@@ -21,7 +21,7 @@ namespace java.lang
         }
         public void start()
         {
-            target.run();
+            newThread.Start();
         }
 
         public static void sleep(int millis)

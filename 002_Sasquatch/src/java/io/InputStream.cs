@@ -5,7 +5,7 @@ namespace java.io
 	public abstract class InputStream : Stream
 	{
         public static InputStream getResourceAsStream(string file){
-            Stream o = new FileStream(file, FileMode.Open, FileAccess.Read);
+            Stream o = new FileInputStream(file);
             return (InputStream)o;
         }
 	}

@@ -16,7 +16,7 @@ namespace java.util
         public void removeElementAt(int p) { RemoveAt(p); }
         public Object elementAt(int p) { if (p >= this.Count) { return null; } return this[p]; }
         public int size() { return this.Count; }
-        public void setSize(int v) { Clear(); TrimToSize(); }
+        public void setSize(int v) { if (v < Count) RemoveRange(v, Count - v); while (Count < v) Add(null); TrimToSize(); }
         public void removeAllElements() { Clear(); }
         public bool isEmpty() { if (this.Count == 0) { return true; } else { return false; } }
         public bool empty() { return isEmpty(); }
