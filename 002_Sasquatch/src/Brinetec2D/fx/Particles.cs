@@ -396,8 +396,8 @@ namespace Sasquatch.fx
 
             if (pixelLevel)
             {
-                return IntersectPixels(new Rectangle(collisionX, collisionY, collisionWidth, collisionHeight),
-                    pics_pixels[this.getFrameSequence()[currentFrameIndex]], new Rectangle(s.collisionX, s.collisionY, s.collisionWidth, s.collisionHeight),
+                return IntersectPixels(new Rectangle(this.getX() + collisionX, this.getY() + collisionY, collisionWidth, collisionHeight),
+                    pics_pixels[this.getFrameSequence()[currentFrameIndex]], new Rectangle(s.getX() + s.collisionX, s.getY() + s.collisionY, s.collisionWidth, s.collisionHeight),
                     s.getPixelData());
             }
             else
@@ -422,12 +422,14 @@ namespace Sasquatch.fx
                     for (int j = 0; j < t.getRows(); j++)
                     {
                         bool intersects = false;
-                        intersects = Sasquatch.helpers.Utils.intersecate(
+                        intersects = t.getCell(i, j) != 0 && Sasquatch.helpers.Utils.intersecate(
                             t.getX() + i * t.getCellWidth(),
                             t.getY() + j * t.getCellHeight(),
                             t.getCellWidth(), t.getCellHeight(),
                             this.getX() + this.collisionX, this.getY() + this.collisionY,
-                            this.collisionWidth, this.collisionHeight);
+                            this.collisionWidth, this.collisionHeight) &&
+                            IntersectPixels(new Rectangle(t.getX() + i * t.getCellWidth(), t.getY() + j * t.getCellHeight(), t.getCellWidth(), t.getCellHeight()), t.getTilePixels(t.getCell(i, j)),
+                            new Rectangle(this.getX() + collisionX, this.getY() + collisionY, collisionWidth, collisionHeight), this.getPixelData());
 
                         if (intersects)
                         {
@@ -443,7 +445,7 @@ namespace Sasquatch.fx
                 {
                     for (int j = 0; j < t.getRows(); j++)
                     {
-                        Boolean intersects = Sasquatch.helpers.Utils.intersecate(
+                        Boolean intersects = t.getCell(i, j) != 0 && Sasquatch.helpers.Utils.intersecate(
                             t.getX() + i * t.getCellWidth(),
                             t.getY() + j * t.getCellHeight(),
                             t.getCellWidth(), t.getCellHeight(),
@@ -561,7 +563,7 @@ namespace Sasquatch.fx
                    pic.LevelCount > 1, pic.Format);
                 pics[k].SetData<Color>(pics_pixels[k]);
             }
-            if (pic.getWidth() * pic.getHeight() > 2000000)
+            if (pic != null && pic.getWidth() * pic.getHeight() > 2000000)
             {
                 if (pic != null && !pic.IsDisposed)
                 {

@@ -129,6 +129,11 @@ namespace javax.microedition.lcdui.game
             this.isGifType = true;
             this.setImage(images[0], images[0].getWidth(), images[0].getHeight());
             this.pics = images;
+            this.pics_pixels = new Color[this.pics.Length][];
+            for (int i = 0; i < this.pics.Length; i++) {
+                this.pics_pixels[i] = new Color[this.pics[i].getWidth() * this.pics[i].getHeight()];
+                this.pics[i].GetData(this.pics_pixels[i]);
+            }
             this.frames = this.pics.Length;
             this.oldSize = this.frames;
             this.setRawFrameSequence();
@@ -336,13 +341,14 @@ namespace javax.microedition.lcdui.game
                 for (int i = 0; i < t.getColumns(); i++) {
                     for (int j = 0; j < t.getRows(); j++) {
 
-                        bool flag =
+                        bool flag = (t.getCell(i, j) != 0) &&
                         Sasquatch.helpers.Utils.intersecate(t.getX() + i * t.getCellWidth(),
                                         t.getY() + j * t.getCellHeight(),
                                         t.getCellWidth(), t.getCellHeight(),
                                         this.getX() + this.collisionX, this.getY() 
                                         + this.collisionY,
-                                        this.collisionWidth, this.collisionHeight);
+                                        this.collisionWidth, this.collisionHeight) &&
+                        Sprite.IntersectPixels(new Rectangle(t.getX() + i * t.getCellWidth(), t.getY() + j * t.getCellHeight(), t.getCellWidth(), t.getCellHeight()), t.getTilePixels(t.getCell(i, j)), new Rectangle((this.getX() + this.collisionX), (this.getY() + this.collisionY), this.collisionWidth, this.collisionHeight), this.getPixelData());
                         if (flag) {
                             return true;
                         }
@@ -352,7 +358,7 @@ namespace javax.microedition.lcdui.game
             }
             for (int i = 0; i < t.getColumns(); i++) {
                 for (int j = 0; j < t.getRows(); j++) {
-                    bool intersects = Sasquatch.helpers.Utils.intersecate((t.getX()
+                    bool intersects = (t.getCell(i, j) != 0) && Sasquatch.helpers.Utils.intersecate((t.getX()
                                 + (i * t.getCellWidth())), (t.getY()
                                 + (j * t.getCellHeight())), t.getCellWidth(), t.getCellHeight(), this
                                     .getX() + this.collisionX, (this.getY() + this.collisionY), this.collisionWidth, this.collisionHeight);
@@ -461,7 +467,7 @@ namespace javax.microedition.lcdui.game
                 this.pics[i].SetData(this.pics_pixels[i]);
             }
             this.isGifType = true;
-            if ((this.pic.getWidth() * this.pic.getHeight() > 2000000) 
+            if ((this.pic != null) && (this.pic.getWidth() * this.pic.getHeight() > 2000000) 
                             && ((this.pic != null) && !(this.pic.IsDisposed))) {
                 this.pic.Dispose();
                 this.pic = null;

@@ -241,12 +241,8 @@ namespace javax.microedition.lcdui.game{
 									
 									if (sequence[0] == tileIndex)
 									{
-										if (sequence[1] >= sequence.Length - 1)
-											sequence[1] = (byte) 2;
-										else
-											sequence[1]++;
-										
-										tileIndex = sequence[sequence[1]];
+										// the cell's own counter, which the pass over its row moves on
+										tileIndex = sequence[gridcounter[col, (row + 1)] + 1];
 										break;
 									}
 								}
@@ -332,6 +328,15 @@ namespace javax.microedition.lcdui.game{
 			if (col < 0 || col >= getColumns() || row < 0 || row >= getRows())
 				return 0;
 			return this.grid[col, row];
+		}
+
+		// the pixels of a tile of the tile set, for pixel-level collisions
+		public Microsoft.Xna.Framework.Color[] getTilePixels(int tileIndex)
+		{
+			int tilesInRow = this.tiles.getWidth() / this.cellWidth;
+			Microsoft.Xna.Framework.Color[] pixels = new Microsoft.Xna.Framework.Color[this.cellWidth * this.cellHeight];
+			this.tiles.GetData(0, new Microsoft.Xna.Framework.Rectangle((tileIndex - 1) % tilesInRow * this.cellWidth, (tileIndex - 1) / tilesInRow * this.cellHeight, this.cellWidth, this.cellHeight), pixels, 0, pixels.Length);
+			return pixels;
 		}
 
 		public int getCellHeight()
