@@ -544,11 +544,11 @@ namespace javax.microedition.lcdui.game
 			}
 			
 			if ((XInputHelper.GamePads [P2].LeftStickStatus == XInputHelper.KeyStatus.Pressed) && (P2_STICK_LEFT_V_value <= -STICKSENS)) {
-				keyPressed(GameCanvas.P2_UP);
+				keyPressed(GameCanvas.P2_DOWN);
 			}
 			
 			if ((XInputHelper.GamePads [P2].LeftStickStatus == XInputHelper.KeyStatus.Pressed) && (P2_STICK_LEFT_V_value >= STICKSENS)) {
-				keyPressed(GameCanvas.P2_DOWN);
+				keyPressed(GameCanvas.P2_UP);
 			}
 			
 			if (XInputHelper.GamePads[P2].kbAstatus == XInputHelper.KeyStatus.Released)
