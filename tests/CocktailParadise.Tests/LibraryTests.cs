@@ -4,11 +4,14 @@ using javax.microedition.lcdui;
 using javax.microedition.lcdui.game;
 using javax.microedition.rms;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Storage;
 using Sasquatch.fx;
 using Sasquatch.helpers;
 using Sasquatch.helpers.effects;
 using Xunit;
+using Graphics = javax.microedition.lcdui.Graphics;
+using Image = javax.microedition.lcdui.Image;
 
 namespace CocktailParadise.Tests
 {
@@ -30,15 +33,81 @@ namespace CocktailParadise.Tests
         public void RecordStoreWritesItsRecordsToAFileAndReadsThemBack()
         {
             string file = Path.Combine(Temp(), "scores");
+            string other = Path.Combine(Temp(), "names");
             RecordStore rs = RecordStore.openRecordStore(file, true);
-            rs.addRecord(new byte[] { 1, 2, 3 }, 0, 3);
+            RecordStore names = RecordStore.openRecordStore(other, true);
+            byte[] data = { 7, 1, 2, 3, 7 };
+            rs.addRecord(data, 1, 3);
+            data[1] = 0;
             rs.addRecord(new byte[] { 9 }, 0, 1);
+            rs.addRecord(new byte[] { 5 }, 0, 1);
+            rs.setRecord(2, new byte[] { 0, 6, 6 }, 1, 2);
+            rs.deleteRecord(1);
+            rs.getRecord(0)[0] = 0;
+            names.addRecord(new byte[] { 4 }, 0, 1);
             rs.closeRecordStore();
+            names.closeRecordStore();
 
             rs = RecordStore.openRecordStore(file, false);
-            Assert.Equal(2, rs.getNumRecords());
+            Assert.Equal(3, rs.getNumRecords());
             Assert.Equal(new byte[] { 1, 2, 3 }, rs.getRecord(0));
-            Assert.Equal(new byte[] { 9 }, rs.getRecord(1));
+            Assert.Equal(new byte[0], rs.getRecord(1));
+            Assert.Equal(new byte[] { 6, 6 }, rs.getRecord(2));
+            byte[] buffer = new byte[4];
+            Assert.Equal(3, rs.getRecord(0, buffer, 1));
+            Assert.Equal(new byte[] { 0, 1, 2, 3 }, buffer);
+            Assert.Equal(new byte[] { 4 }, RecordStore.openRecordStore(other, false).getRecord(0));
+
+            // the header holds 64 records: a full store refuses the next one and still saves
+            for (int i = 3; i < 64; i++) rs.addRecord(new byte[] { (byte)i }, 0, 1);
+            Assert.Throws<InvalidOperationException>(() => rs.addRecord(new byte[] { 64 }, 0, 1));
+            rs.closeRecordStore();
+            Assert.Equal(new byte[] { 63 }, RecordStore.openRecordStore(file, false).getRecord(63));
+
+            RecordStore.deleteRecordStore(file);
+            Assert.False(File.Exists(file));
+        }
+
+        class Job : java.lang.Runnable
+        {
+            public int thread;
+            public readonly System.Threading.ManualResetEventSlim done = new System.Threading.ManualResetEventSlim();
+            public void run() { thread = Environment.CurrentManagedThreadId; done.Set(); }
+        }
+
+        class Worker : java.lang.Thread
+        {
+            public readonly Job job = new Job();
+            public override void run() { job.run(); }
+        }
+
+        [Fact]
+        public void ThreadsRunOnTheirOwnThreadVectorsResizeAndResourceStreamsReadTheFile()
+        {
+            var job = new Job();
+            new java.lang.Thread(job).start();
+            var worker = new Worker();
+            worker.start();
+            Assert.True(job.done.Wait(5000));
+            Assert.True(worker.job.done.Wait(5000));
+            Assert.NotEqual(Environment.CurrentManagedThreadId, job.thread);
+            Assert.NotEqual(Environment.CurrentManagedThreadId, worker.job.thread);
+
+            var v = new java.util.Vector();
+            v.addElement("a"); v.addElement("b"); v.addElement("c");
+            v.setSize(2);
+            Assert.Equal(new object[] { "a", "b" }, v.ToArray());
+            v.setSize(3);
+            Assert.Equal(new object[] { "a", "b", null }, v.ToArray());
+
+            string file = Path.Combine(Temp(), "res.bin");
+            File.WriteAllBytes(file, new byte[] { 3, 1, 4 });
+            using (var stream = java.io.InputStream.getResourceAsStream(file))
+            {
+                byte[] read = new byte[4];
+                Assert.Equal(3, stream.Read(read, 0, 4));
+                Assert.Equal(new byte[] { 3, 1, 4, 0 }, read);
+            }
         }
 
         [Fact]
@@ -93,6 +162,55 @@ namespace CocktailParadise.Tests
         }
 
         [Fact]
+        public void TiledLayerAnimatesTheSecondRowWithoutTouchingItsSequence()
+        {
+            fx.Do(g =>
+            {
+                Graphics gr = Priv.get<Graphics>(g, "graphics");
+                var layer = new TiledLayer(1, 2, Image.createImage(48, 16, 0xFFFFFF, 255), 16, 16);
+                layer.fillCells(0, 0, 1, 2, 1);
+                layer.setTilePriority(1, 1);
+                layer.setAnimatedTile(1, new byte[] { 3, 2 });
+                gr.getSpriteBatch().Begin();
+                layer.paint(gr);
+                layer.paint(gr);
+                gr.getSpriteBatch().End();
+                Assert.Equal(new byte[] { 1, 3, 2 }, (byte[])Priv.get<java.util.Stack>(layer, "animatedTiles").elementAt(0));
+            });
+        }
+
+        [Fact]
+        public void NestedBuffersKeepTheParentsDrawingAndTheirOwnWithOrWithoutBloom()
+        {
+            fx.Do(g =>
+            {
+                Graphics gr = Priv.get<Graphics>(g, "graphics");
+                RenderTarget2D target = Priv.get<RenderTarget2D[]>(g, "backTarget")[0];
+                Color[] pixels = new Color[target.Width * target.Height];
+                foreach (bool bloom in new[] { false, true })
+                {
+                    Graphics.setFX(bloom ? new BloomComponent(g) : null);
+                    g.GraphicsDevice.SetRenderTarget(target);
+                    g.GraphicsDevice.Clear(Color.Transparent);
+                    gr.getSpriteBatch().Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
+                    gr.setColor(0xFF0000);
+                    gr.fillRect(0, 0, 10, 10);
+                    gr.paintOnBuffer();
+                    gr.setColor(0x0000FF);
+                    gr.fillRect(20, 0, 10, 10);
+                    gr.releaseBuffer(1f);
+                    gr.getSpriteBatch().End();
+                    g.GraphicsDevice.SetRenderTarget(null);
+                    target.GetData(pixels);
+                    Assert.Equal(Color.Red, pixels[5 * target.Width + 5]);
+                    Assert.Equal(Color.Blue, pixels[5 * target.Width + 25]);
+                }
+                Graphics.setFX(null);
+                gr.setColor(0xFFFFFF);
+            });
+        }
+
+        [Fact]
         public void SpriteFramesWrapBothWays()
         {
             fx.Do(g =>
@@ -131,18 +249,49 @@ namespace CocktailParadise.Tests
                 b.setVisible(false);
                 Assert.False(a.collidesWith(b, false));
 
-                var layer = new TiledLayer(2, 2, Image.createImage(16, 16, 0xFFFFFF, 255), 16, 16);
+                // a frame of its own for each image: the first clear, the second opaque
+                var frames = new Sprite(new[] { Image.createImage(10, 10, 0xFFFFFF, 0), Image.createImage(10, 10, 0xFFFFFF, 255) });
+                Assert.False(frames.collidesWith(a, true));
+                frames.setFrame(1);
+                Assert.True(frames.collidesWith(a, true));
+
+                // tile 1 opaque, tile 2 clear; the second row of cells empty
+                Image tileset = Image.createImage(32, 16);
+                Color[] tiles = new Color[32 * 16];
+                for (int i = 0; i < tiles.Length; i++) tiles[i] = i % 32 < 16 ? Color.White : Color.Transparent;
+                tileset.SetData(tiles);
+                var layer = new TiledLayer(2, 2, tileset, 16, 16);
+                layer.setCell(0, 0, 1);
+                layer.setCell(1, 0, 2);
                 layer.setPosition(100, 100);
                 Assert.False(a.collidesWith(layer, true));
                 a.setPosition(95, 95);
                 Assert.True(a.collidesWith(layer, true));
                 Assert.True(a.collidesWith(layer, false));
+                a.setPosition(120, 95);
+                Assert.True(a.collidesWith(layer, false));
+                Assert.False(a.collidesWith(layer, true));
+                a.setPosition(95, 120);
+                Assert.False(a.collidesWith(layer, false));
 
                 var sparks = new Particles(Image.createImage(10, 10, 0xFFFFFF, 255), 10, 10, Particles.PARTICLE_TYPE_SPARKSRAINING);
-                sparks.setPosition(120, 120);
+                sparks.setPosition(105, 105);
+                Assert.True(sparks.collidesWith(layer, true));
+                sparks.setPosition(120, 100);
                 Assert.True(sparks.collidesWith(layer, false));
+                Assert.False(sparks.collidesWith(layer, true));
+                sparks.setPosition(120, 120);
+                Assert.False(sparks.collidesWith(layer, false));
                 sparks.setPosition(300, 300);
                 Assert.False(sparks.collidesWith(layer, true));
+
+                b.setVisible(true);
+                b.setPosition(50, 50);
+                sparks.setPosition(0, 0);
+                Assert.False(sparks.collidesWith(b, true));
+                sparks.setPosition(55, 55);
+                Assert.True(sparks.collidesWith(b, true));
+                Assert.Equal(0, new Particles(null, 10, 10, Particles.PARTICLE_TYPE_SMOKE).getRawFrameCount());
             });
         }
 
