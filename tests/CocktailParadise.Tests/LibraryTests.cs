@@ -127,6 +127,18 @@ namespace CocktailParadise.Tests
             Assert.Equal(3, back.lastLevelPlayed);
             Assert.Equal(1, back.lastModePlayed);
             Assert.Equal(250, back.lastevelPointsGained);
+
+            // the game keeps what it loads; a store it cannot reach is a failure, not an exception
+            fx.Do(g =>
+            {
+                Assert.True(g.loadSavedGame());
+                Assert.Equal("mojito", Priv.get<SaveGame>(g, "sg").somedata);
+                string file = Path.Combine(Temp(), "file");
+                File.WriteAllText(file, "");
+                StorageDevice.RootPath = Path.Combine(file, "saves");
+                Assert.False(g.loadSavedGame());
+            });
+            StorageDevice.RootPath = Temp();
         }
 
         [Fact]

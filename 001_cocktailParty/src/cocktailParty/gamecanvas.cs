@@ -238,10 +238,10 @@ namespace COCKTAILPARTY
 
         public bool loadSavedGame()
         {
-            SaveGame sg = new SaveGame();
-            sg = storage.Load(); 
+            sg = new SaveGame();
             try
             {
+                sg = storage.Load(); 
                 updatedata = true;
                 return true;
             }
@@ -407,7 +407,7 @@ namespace COCKTAILPARTY
                 {
 
                     mb.userinput(keyaction);
-                    kk = 0;
+                    kCode = 0;
                     return;
 
                 }
