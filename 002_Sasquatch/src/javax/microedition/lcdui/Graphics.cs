@@ -55,7 +55,7 @@ namespace javax.microedition.lcdui
         RenderTarget2D fxBuffer;
         RenderTarget2D renderTarget;
         Texture2D[] backBufferTexture = new Texture2D[3];
-        Texture2D[] savedBuffer = new Texture2D[3];
+        RenderTarget2D[] savedBuffer = new RenderTarget2D[3];
         int buffer2use;
 
 
@@ -439,12 +439,15 @@ namespace javax.microedition.lcdui
 
             Debug.WriteLine("paint on: " + (buffer2use + 1));
 
-            GraphicsDevice.SetRenderTarget(backBuffer[++buffer2use]);
             // a copy of the parent's drawing: releaseBuffer clears the parent and draws this back on it
-            Color[] parent = new Color[backBuffer[buffer2use - 1].Width * backBuffer[buffer2use - 1].Height];
-            backBuffer[buffer2use - 1].GetData(parent);
-            if (savedBuffer[buffer2use - 1] == null) savedBuffer[buffer2use - 1] = new Texture2D(GraphicsDevice, backBuffer[buffer2use - 1].Width, backBuffer[buffer2use - 1].Height);
-            savedBuffer[buffer2use - 1].SetData(parent);
+            RenderTarget2D parent = backBuffer[buffer2use];
+            if (savedBuffer[buffer2use] == null) savedBuffer[buffer2use] = new RenderTarget2D(GraphicsDevice, parent.Width, parent.Height, false, parent.Format, DepthFormat.None);
+            GraphicsDevice.SetRenderTarget(savedBuffer[buffer2use]);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
+            spriteBatch.Draw(parent, Vector2.Zero, Color.White);
+            spriteBatch.End();
+
+            GraphicsDevice.SetRenderTarget(backBuffer[++buffer2use]);
             backBufferTexture[buffer2use - 1] = savedBuffer[buffer2use - 1];
 
             GraphicsDevice.Clear(Color.Transparent);
@@ -469,7 +472,7 @@ namespace javax.microedition.lcdui
                 {
                     GraphicsDevice.SetRenderTarget(fxBuffer);
                     GraphicsDevice.Clear(Color.Transparent);
-                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
                     spriteBatch.Draw(backBuffer[buffer2use], Vector2.Zero, Color.White);
                     spriteBatch.End();
                 }
