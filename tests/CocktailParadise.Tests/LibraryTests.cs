@@ -304,6 +304,7 @@ namespace CocktailParadise.Tests
                 sparks.setPosition(55, 55);
                 Assert.True(sparks.collidesWith(b, true));
                 Assert.Equal(0, new Particles(null, 10, 10, Particles.PARTICLE_TYPE_SMOKE).getRawFrameCount());
+                Assert.Equal(0, new Sprite(null, 10, 10).getRawFrameCount());
             });
         }
 

@@ -467,8 +467,8 @@ namespace javax.microedition.lcdui.game
                 this.pics[i].SetData(this.pics_pixels[i]);
             }
             this.isGifType = true;
-            if ((this.pic != null) && (this.pic.getWidth() * this.pic.getHeight() > 2000000) 
-                            && ((this.pic != null) && !(this.pic.IsDisposed))) {
+            if (((this.pic != null) && !(this.pic.IsDisposed)) 
+                            && (this.pic.getWidth() * this.pic.getHeight() > 2000000)) {
                 this.pic.Dispose();
                 this.pic = null;
             }
