@@ -152,7 +152,7 @@ namespace com.RP.gui
 			{
 				interline = true;
 			}
-			if ((style & 16384) > 0)
+			if ((style & MB_SCROLL) > 0)
 			{
 				scroll = true;
 			}
@@ -198,8 +198,8 @@ namespace com.RP.gui
 			outcolor = 0U;
 			in_out = true;
 			hide = false;
-			timer = (long)0;
-			startTime = (long)0;
+			timer = 0;
+			startTime = 0;
 		}
 
 		public int getHeight()
@@ -307,16 +307,16 @@ namespace com.RP.gui
 
 		private void trimTosize(string t, int index)
 		{
-			int num = 0;
-			int num2 = index;
+			int w = 0;
+			int index_first = index;
 			string text = "";
-			int num3 = boxFont.charWidth('.') * 3;
-			int num4 = boxW - borderH * 2 - num3;
+			int maxright_margin = boxFont.charWidth('.') * 3;
+			int maxspace = boxW - borderH * 2 - maxright_margin;
 			for (int i = 0; i < t.Length; i++)
 			{
 				if (t.ToCharArray()[i] != '^')
 				{
-					num += boxFont.charWidth(t.ToCharArray()[i]);
+					w += boxFont.charWidth(t.ToCharArray()[i]);
 					text += t.ToCharArray()[i];
 				}
 				else
@@ -327,17 +327,17 @@ namespace com.RP.gui
 						i++;
 					}
 				}
-				if (num >= num4)
+				if (w >= maxspace)
 				{
-					if (index == num2)
+					if (index == index_first)
 					{
-						words.setElementAt(text, num2);
+						words.setElementAt(text, index_first);
 					}
 					else
 					{
-						words.insertElementAt(text, num2);
+						words.insertElementAt(text, index_first);
 					}
-					num2++;
+					index_first++;
 				}
 			}
 		}
@@ -345,86 +345,86 @@ namespace com.RP.gui
 		private void compose(string Text)
 		{
 			this.words.setSize(0);
-			int num = 0;
-			int num2 = 0;
-			while (num != -1)
+			int index = 0;
+			int old = 0;
+			while (index != -1)
 			{
 				try
 				{
-					num = Text.IndexOf(" ", num2);
+					index = Text.IndexOf(" ", old);
 				}
 				catch (System.Exception)
 				{
-					num = -1;
+					index = -1;
 				}
-				string obj;
-				if (num != -1)
+				string thsword;
+				if (index != -1)
 				{
-					obj = Text.Substring(num2, num - num2 + 1);
+					thsword = Text.Substring(old, index - old + 1);
 				}
 				else
 				{
-					obj = Text.Substring(num2);
+					thsword = Text.Substring(old);
 				}
-				int num3 = 0;
-				int num4 = 0;
-				while (num3 != -1)
+				int imageindex = 0;
+				int imageindex_old = 0;
+				while (imageindex != -1)
 				{
 					try
 					{
-						num3 = obj.IndexOf("#", num4);
+						imageindex = thsword.IndexOf("#", imageindex_old);
 					}
 					catch (System.Exception)
 					{
-						num3 = -1;
+						imageindex = -1;
 					}
-					if (num3 != -1)
+					if (imageindex != -1)
 					{
-						this.words.addElement(obj.Substring(num4, num3 - num4 + 1));
+						this.words.addElement(thsword.Substring(imageindex_old, imageindex - imageindex_old + 1));
 					}
 					else
 					{
-						this.words.addElement(obj.Substring(num4));
+						this.words.addElement(thsword.Substring(imageindex_old));
 					}
-					num4 = num3 + 1;
+					imageindex_old = imageindex + 1;
 				}
-				num2 = num + 1;
+				old = index + 1;
 			}
 			numWords = words.size();
-			string text = "";
-			string text2 = "";
-			int num5 = boxW - borderH * 2;
+			string curRow = "";
+			string curRow2 = "";
+			int maxspace = boxW - borderH * 2;
 			for (int i = 0; i < words.size(); i++)
 			{
-				string text3 = (string)words.elementAt(i);
-				string text4 = clearstring(text3, true);
-				string text5 = clearstring(text3, false);
-				if ((boxFont.stringWidth(text2) + boxFont.stringWidth(text5)) >= num5)
+				string thsWord = (string)words.elementAt(i);
+				string thsWord2 = clearstring(thsWord, true);
+				string thsWord3 = clearstring(thsWord, false);
+				if ((boxFont.stringWidth(curRow2) + boxFont.stringWidth(thsWord3)) >= maxspace)
 				{
-					rows.addElement(text);
+					rows.addElement(curRow);
 					if (interline)
 					{
 						rows.addElement("");
 					}
-					text = "";
-					text2 = "";
+					curRow = "";
+					curRow2 = "";
 				}
-				text += text4;
-				text2 += text5;
-				if (text3.IndexOf("#", 0) != -1)
+				curRow += thsWord2;
+				curRow2 += thsWord3;
+				if (thsWord.IndexOf("#", 0) != -1)
 				{
-					rows.addElement(text);
+					rows.addElement(curRow);
 					if (interline)
 					{
 						rows.addElement("");
 					}
-					text = "";
-					text2 = "";
+					curRow = "";
+					curRow2 = "";
 				}
 			}
-			if (text.Length > 0)
+			if (curRow.Length > 0)
 			{
-				rows.addElement(text);
+				rows.addElement(curRow);
 			}
 			numLines = rows.size();
 		}
@@ -520,112 +520,112 @@ namespace com.RP.gui
 					}
 				}
 			}
-			int num = numLines;
-			if (num > maxlines)
+			int lines = numLines;
+			if (lines > maxlines)
 			{
-				num = maxlines;
+				lines = maxlines;
 			}
-			int num2 = boxFont.getHeight() + interl;
-			int num3 = 0;
+			int adv = boxFont.getHeight() + interl;
+			int idx = 0;
 			if (!scroll)
 			{
-				num3 = curPage * maxlines;
+				idx = curPage * maxlines;
 			}
 			else
 			{
-				num3 = curPage;
+				idx = curPage;
 			}
-			int size = rows.size();
-			int num8 = 0;
-			for (int i = 0; i < num; i++)
+			int rowCount = rows.size();
+			int spriteadv = 0;
+			for (int i = 0; i < lines; i++)
 			{
-				if (num3 + i >= size)
+				if (idx + i >= rowCount)
 				{
 					break;
 				}
-				int num4 = 0;
-				string text = (string)rows.elementAt(num3 + i);
-				uint num5 = textshadow;
-				uint num6 = textcolor;
-				int num7 = -1;
-				bool flag = false;
-				num8 = 0;
-				int length = text.Length;
+				int line_size = 0;
+				string line = (string)rows.elementAt(idx + i);
+				uint hex_shadow = textshadow;
+				uint hex_color = textcolor;
+				int using_symbol = -1;
+				bool highlight = false;
+				spriteadv = 0;
+				int length = line.Length;
 				for (int j = 0; j < length; j++)
 				{
-					char c = text.ToCharArray()[j];
+					char c = line.ToCharArray()[j];
 					if ((j == length - 1 && c == ' ') || (j == length - 2 && c == ','))
 					{
 						break;
 					}
 					if (c == ' ')
 					{
-						num6 = textcolor;
-						flag = false;
+						hex_color = textcolor;
+						highlight = false;
 					}
 					else if (c == '^')
 					{
-						c = text.ToCharArray()[j + 1];
+						c = line.ToCharArray()[j + 1];
 						if (c == 'a')
 						{
-							num6 = 13661952U;
+							hex_color = 13661952U;
 						}
 						else if (c == 'b')
 						{
-							num6 = 34952U;
+							hex_color = 34952U;
 						}
 						else if (c == 'c')
 						{
-							num6 = 52224U;
+							hex_color = 52224U;
 						}
 						else if (c == 'd')
 						{
-							flag = true;
+							highlight = true;
 						}
 						else if (c == '0')
 						{
-							num7 = 0;
+							using_symbol = 0;
 						}
 						else if (c == '1')
 						{
-							num7 = 1;
+							using_symbol = 1;
 						}
 						else if (c == '2')
 						{
-							num7 = 2;
+							using_symbol = 2;
 						}
 						else if (c == '3')
 						{
-							num7 = 3;
+							using_symbol = 3;
 						}
 						else if (c == ':')
 						{
-							string text2 = clearstring(text, false);
-							num4 = (boxW - boxFont.stringWidth(text2) >> 1) - borderH;
+							string t = clearstring(line, false);
+							line_size = (boxW - boxFont.stringWidth(t) >> 1) - borderH;
 							j--;
 						}
 						j += 2;
 						continue;
 					}
-					g.setColor(num6);
-					if (num7 > -1)
+					g.setColor(hex_color);
+					if (using_symbol > -1)
 					{
-						sym.setFrame(num7);
-						sym.setPosition(boxLeft + borderH + num8 + num4, boxTop + borderV + num2 * i);
+						sym.setFrame(using_symbol);
+						sym.setPosition(boxLeft + borderH + spriteadv + line_size, boxTop + borderV + adv * i);
 						sym.paint(g);
-						num8 += sym.getWidth();
-						num7 = -1;
+						spriteadv += sym.getWidth();
+						using_symbol = -1;
 					}
 					else
 					{
-						if (flag)
+						if (highlight)
 						{
-							g.setColor(num5);
-							g.fillRect(boxLeft + borderH + num8 + num4, boxTop + borderV + num2 * i, boxFont.charWidth(c), boxFont.getHeight());
-							g.setColor(num6);
+							g.setColor(hex_shadow);
+							g.fillRect(boxLeft + borderH + spriteadv + line_size, boxTop + borderV + adv * i, boxFont.charWidth(c), boxFont.getHeight());
+							g.setColor(hex_color);
 						}
-						boxFont.drawstring(g, ""+c, boxLeft + borderH + num8 + num4, boxTop + borderV + num2 * i);
-						num8 += boxFont.charWidth(c);
+						boxFont.drawstring(g, ""+c, boxLeft + borderH + spriteadv + line_size, boxTop + borderV + adv * i);
+						spriteadv += boxFont.charWidth(c);
 					}
 				}
 			}
@@ -636,21 +636,21 @@ namespace com.RP.gui
 					int color = g.getColor();
 					g.setColor(0);
 					g.drawRect(boxLeft + boxW - borderH * 2, boxTop + borderV, borderH * 2, boxH - borderV * 2);
-					int num9 = (boxH - borderV * 2) / numpages;
+					int slidh = (boxH - borderV * 2) / numpages;
 					g.setColor(6710886);
-					g.fillRect(boxLeft + boxW - borderH * 2 + 1, boxTop + borderV + curPage * num9 + 1, borderH * 2 - 2, num9);
+					g.fillRect(boxLeft + boxW - borderH * 2 + 1, boxTop + borderV + curPage * slidh + 1, borderH * 2 - 2, slidh);
 					g.setColor(15728640);
-					string text3 = "(press UP or DOWN  to scroll)";
-					boxFont.drawstring(g, text3, boxLeft + (boxW - boxFont.stringWidth(text3)) / 2, boxTop + boxH + boxFont.getHeight());
+					string scrollhint = "(press UP or DOWN  to scroll)";
+					boxFont.drawstring(g, scrollhint, boxLeft + (boxW - boxFont.stringWidth(scrollhint)) / 2, boxTop + boxH + boxFont.getHeight());
 					g.setColor(color);
 				}
-				else if (num3 + num < numLines)
+				else if (idx + lines < numLines)
 				{
-					int num10 = boxFont.charWidth('.');
+					int dot_size = boxFont.charWidth('.');
 					for (int k = 0; k < curDotNum; k++)
 					{
 						g.setColor(uint.MaxValue);
-						boxFont.drawstring(g, ".", boxLeft + borderH + num8 + k / 4 * num10, boxTop + borderV + num2 * (num - 1));
+						boxFont.drawstring(g, ".", boxLeft + borderH + spriteadv + k / 4 * dot_size, boxTop + borderV + adv * (lines - 1));
 					}
 				}
 			}
