@@ -21,11 +21,11 @@ namespace com.RP.gui
 			}
 
 			char c;
-			short num = offsets[a];
+			short offset = offsets[a];
 			c = charset[a];
 			offsets[a] = offsets[b];
 			charset[a] = charset[b];
-			offsets[b] = num;
+			offsets[b] = offset;
 			charset[b] = c;
 		}
 
@@ -36,49 +36,49 @@ namespace com.RP.gui
 				return;
 			}
 
-			int num = a;
-			int num2 = b;
-			char c = charset[(a + b) / 2];
-			while (num <= num2)
+			int i = a;
+			int j = b;
+			char pivot = charset[(a + b) / 2];
+			while (i <= j)
 			{
-				while (charset[num] < c)
+				while (charset[i] < pivot)
 				{
-					num++;
+					i++;
 				}
-				while (charset[num2] > c)
+				while (charset[j] > pivot)
 				{
-					num2--;
+					j--;
 				}
 
-				if (num <= num2)
+				if (i <= j)
 				{
-					this.swap(num++, num2--);
+					this.swap(i++, j--);
 				}
 			}
 
-			this.quickSort(a, num2);
-			this.quickSort(num, b);
+			this.quickSort(a, j);
+			this.quickSort(i, b);
 		}
 
 		private int getKerning(short a, short b)
 		{
-			return FONT_DATA[(int)fontIndex][(int)FONT_INDEX_DEFAULT_KERNING];
+			return FONT_DATA[fontIndex][FONT_INDEX_DEFAULT_KERNING];
 		}
 
 		private int getOffset(char c)
 		{
 			int i = 0;
-			int num = charset.Length;
-			while (i < num)
+			int high = charset.Length;
+			while (i < high)
 			{
-				int num2 = (i + num) / 2;
-				if (charset[num2] < c)
+				int mid = (i + high) / 2;
+				if (charset[mid] < c)
 				{
-					i = num2 + 1;
+					i = mid + 1;
 				}
 				else
 				{
-					num = num2;
+					high = mid;
 				}
 			}
 
@@ -95,32 +95,31 @@ namespace com.RP.gui
 			this.spritefonttype = false;
 			this.coreFont = null;
 			this.fontIndex = (short)fn;
-			byte[] array = FONT_WIDTHS[fn];
-			this.coreFont = Image.createImage(FONT_PATH + FONT_RESOURCES[2 * (int)this.fontIndex]);
+			byte[] widths = FONT_WIDTHS[fn];
+			this.coreFont = Image.createImage(FONT_PATH + FONT_RESOURCES[2 * this.fontIndex]);
 			int width = this.coreFont.getWidth();
-			int num = this.coreFont.getHeight();
-			this.coreFontOffsets = new short[2, array.Length];
+			int height = this.coreFont.getHeight();
+			this.coreFontOffsets = new short[2, widths.Length];
 			int i = 0;
-			short num2 = (short)i;
-			short num3;
-			short num4 = num3 = (short)i;
-			for (i = (int)num3; i < array.Length; i++)
+			short x = 0;
+			short row = 0;
+			for (i = 0; i < widths.Length; i++)
 			{
-				if ((int)(num2 + (short)array[i]) > width)
+				if (x + widths[i] > width)
 				{
-					num2 = 0;
-					num4 += 1;
+					x = 0;
+					row += 1;
 				}
-				this.coreFontOffsets[0, i] = num2;
-				this.coreFontOffsets[1, i] = num4;
-				num2 += (short)array[i];
+				this.coreFontOffsets[0, i] = x;
+				this.coreFontOffsets[1, i] = row;
+				x += widths[i];
 			}
 
-			num /= (int)(num4 += 1);
-			this.fontHeight = (short)num;
-			for (i = 0; i < array.Length; i++)
+			height /= (row += 1);
+			this.fontHeight = (short)height;
+			for (i = 0; i < widths.Length; i++)
 			{
-				this.coreFontOffsets[1, i] = (short)(this.coreFontOffsets[1, i] * (short)num);
+				this.coreFontOffsets[1, i] = (short)(this.coreFontOffsets[1, i] * (short)height);
 			}
 
 			int length = FONT_CHARSETS[fn].Length;
@@ -148,7 +147,7 @@ namespace com.RP.gui
 				return this.thefont.LineSpacing;
 			}
 
-			return FONT_DATA[(int)this.fontIndex][(int)FONT_INDEX_BASELINE];
+			return FONT_DATA[this.fontIndex][FONT_INDEX_BASELINE];
 		}
 
 		public int getHeight()
@@ -158,7 +157,7 @@ namespace com.RP.gui
 				return (int)this.thefont.MeasureString("A").Y + this.lineSpacing;
 			}
 
-			return (int)this.fontHeight;
+			return this.fontHeight;
 		}
 
 		public void setLineSpacing(int ls)
@@ -168,7 +167,7 @@ namespace com.RP.gui
 
 		public void setSpacing(int sp)
 		{
-			this.thefont.Spacing = (float)sp;
+			this.thefont.Spacing = sp;
 		}
 
 		public int stringWidth(string s)
@@ -180,41 +179,40 @@ namespace com.RP.gui
 
 			int length = s.Length;
 			int i;
-			int num;
-			int num2;
-			int num3 = num2 = 0;
-			short num4 = -1;
-			for (i = (int)num3; i < length; i++)
+			int offset;
+			int width = 0;
+			short prev = -1;
+			for (i = 0; i < length; i++)
 			{
 				char c = s.ToCharArray()[i];
 				if (c == ' ')
 				{
-					num2 += (int)FONT_DATA[(int)this.fontIndex][(int)FONT_INDEX_SPACE_WIDTH];
+					width += FONT_DATA[this.fontIndex][FONT_INDEX_SPACE_WIDTH];
 				}
 				else
 				{
-					num = this.getOffset(c);
-					short num5;
-					if (num < 0)
+					offset = this.getOffset(c);
+					short index;
+					if (offset < 0)
 					{
-						num5 = FONT_DATA[(int)this.fontIndex][(int)FONT_INDEX_DEFAULT_CHAR];
+						index = FONT_DATA[this.fontIndex][FONT_INDEX_DEFAULT_CHAR];
 					}
 					else
 					{
-						num5 = this.offsets[num];
+						index = this.offsets[offset];
 					}
 
-					if ((int)num4 >= 0)
+					if (prev >= 0)
 					{
-						num2 += this.getKerning(num4, num5);
+						width += this.getKerning(prev, index);
 					}
 
-					num2 += (int)FONT_WIDTHS[(int)this.fontIndex][(int)num5];
-					num4 = num5;
+					width += FONT_WIDTHS[this.fontIndex][index];
+					prev = index;
 				}
 			}
 
-			return num2;
+			return width;
 		}
 
 		public int charWidth(char s)
@@ -234,7 +232,7 @@ namespace com.RP.gui
 				return (int)this.thefont.Spacing + this.spacing;
 			}
 
-			return (int)FONT_DATA[(int)this.fontIndex][(int)FONT_INDEX_SPACE_WIDTH];
+			return FONT_DATA[this.fontIndex][FONT_INDEX_SPACE_WIDTH];
 		}
 
 		public void drawstring(javax.microedition.lcdui.Graphics g, string s, int xPos, int y)
@@ -250,48 +248,48 @@ namespace com.RP.gui
 				return;
 			}
 
-			short[] array = (short[])FONT_DATA.GetValue((int)this.fontIndex);
-			int num = xPos;
-			int x = g.getClipX();
-			int y2 = g.getClipY();
+			short[] data = FONT_DATA[this.fontIndex];
+			int x = xPos;
+			int clipX = g.getClipX();
+			int clipY = g.getClipY();
 			int clipWidth = g.getClipWidth();
 			int clipHeight = g.getClipHeight();
-			short num2 = -1;
+			short prev = -1;
 			for (int i = 0; i < s.Length; i++)
 			{
 				char c = s.ToCharArray()[i];
 				if (c == ' ' || c == '_')
 				{
-					num += (int)array[(int)FONT_INDEX_SPACE_WIDTH];
-					num2 = -1;
+					x += data[FONT_INDEX_SPACE_WIDTH];
+					prev = -1;
 				}
 				else
 				{
-					int num3 = this.getOffset(c);
-					short num4;
-					if (num3 < 0)
+					int offset = this.getOffset(c);
+					short index;
+					if (offset < 0)
 					{
-						num4 = array[(int)FONT_INDEX_DEFAULT_CHAR];
+						index = data[FONT_INDEX_DEFAULT_CHAR];
 					}
 					else
 					{
-						num4 = this.offsets[num3];
+						index = this.offsets[offset];
 					}
 
-					if ((int)num2 >= 0)
+					if (prev >= 0)
 					{
-						num += this.getKerning(num2, num4);
+						x += this.getKerning(prev, index);
 					}
 
-					g.setClip(x, y2, clipWidth, clipHeight);
-					g.clipRect(num, y, (int)FONT_WIDTHS[(int)this.fontIndex][(int)num4], (int)this.fontHeight);
-					g.drawImage(this.coreFont, num - this.coreFontOffsets[0, num4], y - this.coreFontOffsets[1, num4], 20);
-					num += (int)FONT_WIDTHS[(int)this.fontIndex][(int)num4];
-					num2 = num4;
+					g.setClip(clipX, clipY, clipWidth, clipHeight);
+					g.clipRect(x, y, FONT_WIDTHS[this.fontIndex][index], this.fontHeight);
+					g.drawImage(this.coreFont, x - this.coreFontOffsets[0, index], y - this.coreFontOffsets[1, index], 20);
+					x += FONT_WIDTHS[this.fontIndex][index];
+					prev = index;
 				}
 			}
 
-			g.setClip(x, y2, clipWidth, clipHeight);
+			g.setClip(clipX, clipY, clipWidth, clipHeight);
 		}
 
 		private static short FONT_INDEX_BASELINE = 0;
