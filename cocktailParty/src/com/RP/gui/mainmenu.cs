@@ -231,11 +231,11 @@ namespace com.RP.gui
             if (CARDS == null)
             {
                 CARDS = new Image[5];
-                CARDS[0] = Image.createImage("recipes/PRE-DINNER/CARD");
-                CARDS[1] = Image.createImage("recipes/AFTER-DINNER/CARD");
-                CARDS[2] = Image.createImage("recipes/LONG-DRINK/CARD");
-                CARDS[3] = Image.createImage("recipes/POPULAR/CARD");
-                CARDS[4] = Image.createImage("recipes/GAMES/CARD");
+                CARDS[PREDINNER] = Image.createImage("recipes/PRE-DINNER/CARD");
+                CARDS[AFTERDINNER] = Image.createImage("recipes/AFTER-DINNER/CARD");
+                CARDS[LONGDRINKS] = Image.createImage("recipes/LONG-DRINK/CARD");
+                CARDS[POPULARCOCKTAILS] = Image.createImage("recipes/POPULAR/CARD");
+                CARDS[GAMES] = Image.createImage("recipes/GAMES/CARD");
             }
 
             if (ingredientsIMG == null)
@@ -698,14 +698,14 @@ namespace com.RP.gui
             float howBigin = 1;
             int Rv = 800;
             int x = MIDDLE;
-            int otherlevel = 30;
+            int itemWidth = 30;
             if (menumode == MAINMENUMODE)
             {
-                otherlevel = MENUICONS[0].getWidth();
+                itemWidth = MENUICONS[0].getWidth();
             }
             else
             {
-                otherlevel = backcocktail.getWidth();
+                itemWidth = backcocktail.getWidth();
             }
             for (int i = x; i < numberOfVoices; i++)
             {
@@ -719,7 +719,7 @@ namespace com.RP.gui
                 PROSPEKTIV[i, 3] = howLightin;
                 PROSPEKTIV[i, 4] = -1;
 
-                g_X = g_X + (int)(otherlevel * howBigin) / 5 * 3;
+                g_X = g_X + (int)(itemWidth * howBigin) / 5 * 3;
                 g_Y = g_Y - 15;
             }
             g_X = 0;
@@ -739,7 +739,7 @@ namespace com.RP.gui
                     PROSPEKTIV[i, 4] = -1;
                    
                 }
-                g_X = g_X - (int)(otherlevel * howBigin) / 4;
+                g_X = g_X - (int)(itemWidth * howBigin) / 4;
                 g_Y = g_Y - 5;
             }
 	
@@ -793,14 +793,14 @@ namespace com.RP.gui
                                       PROSPEKTIV[prosp, 2], (byte)PROSPEKTIV[prosp, 3]);
                                 }
                             }
-                            int menu_icon_yoffset = (backcocktail.getWidth() - MENUICONS[(int)PROSPEKTIV[prosp, 4]].getWidth()) / 2;
-                            int menu_icon_xoffset = (backcocktail.getHeight() - MENUICONS[(int)PROSPEKTIV[prosp, 4]].getHeight()) / 2;
+                            int menu_icon_xoffset = (backcocktail.getWidth() - MENUICONS[(int)PROSPEKTIV[prosp, 4]].getWidth()) / 2;
+                            int menu_icon_yoffset = (backcocktail.getHeight() - MENUICONS[(int)PROSPEKTIV[prosp, 4]].getHeight()) / 2;
 
                             g.drawImage(MENUICONS[(int)PROSPEKTIV[prosp, 4]],
                             (int)PROSPEKTIV[prosp, 0] + xMenu +
-                            menu_icon_yoffset,
-                            (int)PROSPEKTIV[prosp, 1] + yMenu +
                             menu_icon_xoffset,
+                            (int)PROSPEKTIV[prosp, 1] + yMenu +
+                            menu_icon_yoffset,
                             Graphics.LEFT | Graphics.TOP,
                             0, 0, Vector2.Zero,
                             PROSPEKTIV[prosp, 2], (byte)PROSPEKTIV[prosp, 3]);
@@ -813,7 +813,7 @@ namespace com.RP.gui
             if (menumode == MAINMENUMODE)
             {
                 menuFont.drawstring(g, mainMenu[voiceIdx], -menuFont.stringWidth(mainMenu[voiceIdx]) / 2
-                                     + menutitleX + otherlevel / 2,
+                                     + menutitleX + itemWidth / 2,
                                      menutitleY
                                      );
                 lastIdx = voiceIdx;
@@ -822,33 +822,33 @@ namespace com.RP.gui
             {
                 g.setColor(0x99FF0000);
                 g.fillRect(menuslide, menutitleY - 5,
-                            -menuFont.stringWidth(mainMenu[lastIdx]) / 2 + menutitleX + otherlevel / 2 + menuFont.stringWidth(mainMenu[lastIdx]) + 5,
+                            -menuFont.stringWidth(mainMenu[lastIdx]) / 2 + menutitleX + itemWidth / 2 + menuFont.stringWidth(mainMenu[lastIdx]) + 5,
                             menuFont.getHeight() + 10);
                 g.setColor(0xFFFFFF);
                 menuFont.drawstring(g, mainMenu[lastIdx], -menuFont.stringWidth(mainMenu[lastIdx]) / 2
-                                        + menutitleX + otherlevel / 2 + menuslide,
+                                        + menutitleX + itemWidth / 2 + menuslide,
                                         menutitleY
                                         );
                 g.setColor(0xFFFFFF);
                 if (menuslide < 0) menuslide = menuslide + 10;
-                String vcr = "";
+                String voice = "";
                 try
                 {
-                    vcr = theMenu[voiceIdx];
+                    voice = theMenu[voiceIdx];
                 } catch (Exception)
                 {
-                    vcr = "NO RECIPE FOUND";
-                    otherlevel = mediumFont.stringWidth(vcr);
+                    voice = "NO RECIPE FOUND";
+                    itemWidth = mediumFont.stringWidth(voice);
                 }
                 arrows.setFrame(0);
                 arrows.setPosition(menutitleX - arrows.getWidth() / 3*2,
                     nameTxtY-arrows.getHeight() / 2 + mediumFont.getHeight() / 2);
                 arrows.paint(g);
                 arrows.setFrame(1);
-                arrows.setPosition(menutitleX - arrows.getWidth() / 3 + otherlevel,
+                arrows.setPosition(menutitleX - arrows.getWidth() / 3 + itemWidth,
                     nameTxtY - arrows.getHeight() / 2 + mediumFont.getHeight() / 2);
                 arrows.paint(g);
-                mediumFont.drawstring(g, vcr, -mediumFont.stringWidth(vcr) / 2 + menutitleX + otherlevel / 2, nameTxtY);
+                mediumFont.drawstring(g, voice, -mediumFont.stringWidth(voice) / 2 + menutitleX + itemWidth / 2, nameTxtY);
             }
 
             if (menumode == QUERYMENUMODE)
@@ -903,21 +903,21 @@ namespace com.RP.gui
                                 Measure = c.Attribute("qu")
                             };
 
-                    int pcard = 1;
+                    int pcard = AFTERDINNER;
                     font f1 = gamecanvas.FontPreDinnerTitle;
                     font f2 = gamecanvas.FontPreDinnerText;
                     int X = 80;
                     int Y = 60;
                     int ntitleX = 0;
                     int ntitleY = 0;
-                    int constX = 0;
-                    int constY = 0;
+                    int instructionX = 0;
+                    int instructionY = 0;
                     int ingX = 0;
                     int ingY = 0;
-                    int instructionY = 0;
-                    int instructionX = 0;
+                    int ingW = 0;
+                    int instructionW = 0;
                     int instructionH = 0;
-                    int glassY = 0;
+                    int glassW = 0;
                     int glassX = 0;
                     int photoX = 0;
                     int photoY = 0;
@@ -925,54 +925,54 @@ namespace com.RP.gui
                     uint blkcol2 = 0x88FEFEFE;
                     ntitleX = 35;
                     ntitleY = 35;
-                    photoY = 750;
-                    photoX = 560;
+                    photoX = 750;
+                    photoY = 560;
 
 
                     ingX = 35;
                     ingY = 80;
-                    instructionY = 360;
+                    ingW = 360;
                     glassX = 35;
-                    glassY = 330;
+                    glassW = 330;
                     
-                    constX = 35;
-                    constY = 60;
-                    instructionX = 330;
+                    instructionX = 35;
+                    instructionY = 60;
+                    instructionW = 330;
 
                     switch (q.First().Type)
                     {
                         case ("PRE-DINNER"):
-                            pcard = 0;
+                            pcard = PREDINNER;
                             blkcol = 0xDFFCDCA8;
-                            constX = 660;
-                            constY = 100;
-                            photoY = 522;
+                            instructionX = 660;
+                            instructionY = 100;
+                            photoX = 522;
                             f1 = gamecanvas.FontPreDinnerTitle;
                             f2 = gamecanvas.FontPreDinnerText;
                             break;
                         case ("AFTER-DINNER"):
-                            pcard = 1;
+                            pcard = AFTERDINNER;
                             blkcol = 0xD2485799;
-                            glassY = 350;
-                            instructionX = 475;
-                            instructionY = 460;
+                            glassW = 350;
+                            instructionW = 475;
+                            ingW = 460;
                             f1 = gamecanvas.FontAfterDinnerTitle;
                             f2 = gamecanvas.FontAfterDinnerText;
                             break;
                         case ("LONG-DRINK"):
-                            pcard = 2;
+                            pcard = LONGDRINKS;
                             blkcol = 0xDFFEFEFE;
-                            instructionY = 450;
-                            glassY = 390;
-                            instructionX = 520;
+                            ingW = 450;
+                            glassW = 390;
+                            instructionW = 520;
                             f1 = gamecanvas.FontLongDrinkTitle;
                             f2 = gamecanvas.FontPreDinnerText;
                             break;
                         case ("POPULAR"):
-                            pcard = 3;
-                            constX = 660;
-                            constY = 100;
-                            photoY = 522;
+                            pcard = POPULARCOCKTAILS;
+                            instructionX = 660;
+                            instructionY = 100;
+                            photoX = 522;
                             blkcol = 0xCF476A07;
                             f1 = gamecanvas.FontPopularTitle;
                             f2 = gamecanvas.FontPopularText;
@@ -987,18 +987,18 @@ namespace com.RP.gui
                         ntitleX = 500;
                         ntitleY = 20;
 
-                        photoY = 750;
-                        photoX = 560;
+                        photoX = 750;
+                        photoY = 560;
 
-                        constX = 80;
-                        constY = 100;
-                        instructionX = 890;
+                        instructionX = 80;
+                        instructionY = 100;
+                        instructionW = 890;
                         instructionH = 390;
                     }
                     if (zoom > 1) zoom = 1f;
                     if (textOnly)
                     {
-                        pcard = 4;
+                        pcard = GAMES;
                     }
                     g.drawImage(CARDS[pcard], X + CARDS[pcard].Width / 2, Y + CARDS[pcard].Height / 2,
                                         Graphics.LEFT | Graphics.TOP, 0,
@@ -1015,7 +1015,7 @@ namespace com.RP.gui
                             photo = Image.createImage("recipes/noimage");
                         }
                         
-                        g.drawImage(photo, X + photoY, +Y + photoX - photo.Height / 2,
+                        g.drawImage(photo, X + photoX, +Y + photoY - photo.Height / 2,
                                             Graphics.LEFT | Graphics.TOP, 0,
                                         (int)rot, new Vector2(photo.Width / 2, photo.Height / 2), zoom, (byte)(254 * zoom));
                     }
@@ -1082,22 +1082,22 @@ namespace com.RP.gui
                             {
                                 int addY = 0;
                                 box.setBoxColors(0xFEFEFEFE, 0xFEFEFEFE, blkcol, 0xFEFEFEFE, 0xFEFEFEFE, blkcol2);
-                                box.setBox(ings, f2, X + ingX, Y + ingY, instructionY, 0);
+                                box.setBox(ings, f2, X + ingX, Y + ingY, ingW, 0);
                                 box.paint(g);
 
                                 addY = ingY + box.getHeight() + 10;
 
-                                box.setBox("GLASS: " + q.First().Glass, f2, X + glassX, Y + addY, glassY, 0);
+                                box.setBox("GLASS: " + q.First().Glass, f2, X + glassX, Y + addY, glassW, 0);
                                 box.paint(g);
 
                                 switch (pcard)
                                 {
                                     case PREDINNER:
-                                    case POPULARCOCKTAILS: addY = constY; break;
+                                    case POPULARCOCKTAILS: addY = instructionY; break;
                                     default: addY = addY + box.getHeight() + 10; break;
                                 }
 
-                                box.setBox(q.First().Description, f2, X + constX, Y + addY, instructionX, 0);
+                                box.setBox(q.First().Description, f2, X + instructionX, Y + addY, instructionW, 0);
                                 box.paint(g);
                             }
                         }
@@ -1105,7 +1105,7 @@ namespace com.RP.gui
                         {
                             String inst = ings + "#glass: " + q.First().Glass + "##" + q.First().Description;
                             box.setBoxColors(0xFEFEFEFE, 0xFEFEFEFE, blkcol, 0xFEFEFEFE, 0xFEFEFEFE, 0xFEFEFEFE);
-                            box.setBox(inst, f2, X + constX, Y + constY, instructionX, instructionH);
+                            box.setBox(inst, f2, X + instructionX, Y + instructionY, instructionW, instructionH);
                             box.paint(g);
                         }
                     }
@@ -1122,15 +1122,15 @@ namespace com.RP.gui
                                 Image = (string)f.Element("img"),
                             };
 
-                    int pcard = 4;
+                    int pcard = GAMES;
                     font f1 = gamecanvas.FontGameTitle;
                     font f2 = gamecanvas.FontGameText;
                     int X = 80;
                     int Y = 60;
                     int ntitleX = 0;
                     int ntitleY = 0;
-                    int constX = 0;
-                    int constY = 0;
+                    int instructionX = 0;
+                    int instructionY = 0;
                     int instructionW = 0;
                     int instructionH = 0;
                     int photoX = 0;
@@ -1145,8 +1145,8 @@ namespace com.RP.gui
                     photoX = 770;
                     photoY = 550;
 
-                    constX = 80;
-                    constY = 100;
+                    instructionX = 80;
+                    instructionY = 100;
                     instructionW = 890;
                     instructionH = 390;
                    
@@ -1176,7 +1176,7 @@ namespace com.RP.gui
                         f1.drawstring(g, q.First().Name, X + ntitleX - f1.stringWidth(q.First().Name) / 2, Y + ntitleY);
 
                         box.setBoxColors(0xFEFEFEFE, 0xFEFEFEFE, blkcol, 0xFEFEFEFE, 0xFEFEFEFE, 0xFEFEFEFE);
-                        box.setBox(q.First().Description, f2, X + constX, Y + constY, instructionW, instructionH);
+                        box.setBox(q.First().Description, f2, X + instructionX, Y + instructionY, instructionW, instructionH);
                         box.paint(g);
                     }
                 }
@@ -1705,9 +1705,8 @@ namespace com.RP.gui
 	
 
 
-            long Who = code;
 
-            if (((Who & GameCanvas.UP_PRESSED) != 0) && (menumode == QUERYMENUMODE))
+            if (((code & GameCanvas.UP_PRESSED) != 0) && (menumode == QUERYMENUMODE))
             {
                 if ((java.lang.system.currentTimeMillis() > (upPressedTime + pressTime)))
                 {
@@ -1723,7 +1722,7 @@ namespace com.RP.gui
                         selectionIdx--;
                     }
                 }
-            } else if (((Who & GameCanvas.DOWN_PRESSED) != 0) && (menumode == QUERYMENUMODE))
+            } else if (((code & GameCanvas.DOWN_PRESSED) != 0) && (menumode == QUERYMENUMODE))
             {
                 if ((java.lang.system.currentTimeMillis() > (downPressedTime + pressTime)))
                 {
@@ -1740,7 +1739,7 @@ namespace com.RP.gui
                 }
             }
 
-            if (((Who & GameCanvas.RIGHT_PRESSED) != 0))
+            if (((code & GameCanvas.RIGHT_PRESSED) != 0))
             {
                 if (showCredits)
                 {
@@ -1773,7 +1772,7 @@ namespace com.RP.gui
                 }
             }
             else
-                if (((Who & GameCanvas.LEFT_PRESSED) != 0))
+                if (((code & GameCanvas.LEFT_PRESSED) != 0))
                 {
                     if (showCredits)
                     {
