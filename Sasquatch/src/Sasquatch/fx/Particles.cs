@@ -294,7 +294,7 @@ namespace Sasquatch.fx
                     case PARTICLE_TYPE_SPARKSRAINING:
                         if (p[6] == 0 || java.lang.system.currentTimeMillis() - p[4] <= p[6])
                         {
-                            SB.Draw((Texture2D)pics[(int)p[5]], new Vector2((float)(p[0] + g.getTranslateX()), (float)(p[1] + g.getTranslateY())), null, Microsoft.Xna.Framework.Color.White);
+                            SB.Draw(pics[(int)p[5]], new Vector2((float)(p[0] + g.getTranslateX()), (float)(p[1] + g.getTranslateY())), null, Microsoft.Xna.Framework.Color.White);
 
                             p[0] += p[2];
                             p[1] += p[3];
@@ -313,7 +313,7 @@ namespace Sasquatch.fx
 
                         break;
                     case PARTICLE_TYPE_CHAOS1:
-                        SB.Draw((Texture2D)pics[(int)p[5]],
+                        SB.Draw(pics[(int)p[5]],
                             new Vector2((float)(p[0] + g.getTranslateX()), (float)(p[1] + g.getTranslateY())),
                             null,
                             Microsoft.Xna.Framework.Color.White,
@@ -350,7 +350,7 @@ namespace Sasquatch.fx
                     case PARTICLE_TYPE_SMOKE:
                         if (p[6] == 0 || java.lang.system.currentTimeMillis() - p[4] <= p[6])
                         {
-                            SB.Draw((Texture2D)pics[(int)p[5]],
+                            SB.Draw(pics[(int)p[5]],
                                 new Vector2((float)(p[0] + g.getTranslateX()), (float)(p[1] + g.getTranslateY())),
                                 null,
                                 Microsoft.Xna.Framework.Color.White);

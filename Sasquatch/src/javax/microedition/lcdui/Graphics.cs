@@ -4,6 +4,7 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Sasquatch.fx;
+using javax.microedition.lcdui.game;
 using Sasquatch.helpers;
 
 namespace javax.microedition.lcdui
@@ -119,8 +120,8 @@ namespace javax.microedition.lcdui
 
         public void setColor(int c)
         {
-            COLOR = (int)c;
-            ALPHA = (byte)255;
+            COLOR = c;
+            ALPHA = 255;
         }
 
         public void setColor(uint c)
@@ -201,33 +202,33 @@ namespace javax.microedition.lcdui
 
             ZoomFactor += globalZoom - 1;
 
-            float Rotation = MathHelper.ToRadians((float)rot);
+            float Rotation = MathHelper.ToRadians(rot);
             SpriteEffects FlipXY = SpriteEffects.None;
 
-            Color TempColor = new Color((byte)0xff, (byte)0xff, (byte)0xff, (byte)((float)alpha * GlobalALPHA));
+            Color TempColor = new Color((byte)0xff, (byte)0xff, (byte)0xff, (byte)(alpha * GlobalALPHA));
             Color ShadowColor = new Color((byte)0x40, (byte)0x40, (byte)0x40, (byte)(120 * GlobalALPHA));
 
             switch (transformation)
             {
-                case 3:
+                case Sprite.TRANS_ROT180:
                     refP.X = img.getWidth() - refP.X;
                     refP.Y = img.getHeight() - refP.Y;
 
                     FlipXY = SpriteEffects.FlipVertically | SpriteEffects.FlipHorizontally;
                     break;
 
-                case 6:
+                case Sprite.TRANS_ROT270:
                     FlipXY = SpriteEffects.None;
                     Rotation += MathHelper.ToRadians(270);
                     break;
 
-                case 2:
+                case Sprite.TRANS_MIRROR:
                     refP.X = img.getWidth() - refP.X;
                     FlipXY = SpriteEffects.FlipHorizontally;
                     break;
 
 
-                case 1:
+                case Sprite.TRANS_MIRROR_ROT180:
                     refP.Y = img.getHeight() - refP.Y;
                     FlipXY = SpriteEffects.FlipVertically;
                     break;
@@ -287,13 +288,13 @@ namespace javax.microedition.lcdui
         {
             if (x + translateX < 0)
             {
-                x = (int)-translateX;
+                x = -translateX;
             }
 
 
             if (y + translateY < 0)
             {
-                y = (int)-translateY;
+                y = -translateY;
             }
 
             if (width < 1) width = 1;
@@ -361,21 +362,21 @@ namespace javax.microedition.lcdui
 
             // WARNING: Beware, THIS is using Image bytes!
 
-            byte Rd = ALPHA;
+            byte Ra = ALPHA;
             byte Rr = (byte)((COLOR & 0xFF0000) / 0xFFFF);
             byte Rg = (byte)((COLOR & 0xFF00) >> 8);
             byte Rb = (byte)(COLOR & 0xFF);
 
             for (int i = 0; i < w; i++)
             {
-                corColors.SetValue(new Color(Rr, Rg, Rb, Rd), i);
-                corColors.SetValue(new Color(Rr, Rg, Rb, Rd), (w * h) - i - 1);
+                corColors.SetValue(new Color(Rr, Rg, Rb, Ra), i);
+                corColors.SetValue(new Color(Rr, Rg, Rb, Ra), (w * h) - i - 1);
             }
 
             for (int i = 0; i < h - 1; i++)
             {
-                corColors.SetValue(new Color(Rr, Rg, Rb, Rd), i * w);
-                corColors.SetValue(new Color(Rr, Rg, Rb, Rd), (i * w) + w - 1);
+                corColors.SetValue(new Color(Rr, Rg, Rb, Ra), i * w);
+                corColors.SetValue(new Color(Rr, Rg, Rb, Ra), (i * w) + w - 1);
             }
 
             corImage.SetData<Color>(corColors);
@@ -494,10 +495,10 @@ namespace javax.microedition.lcdui
             Vector2 toDraw = new Vector2(x, y);
             Vector2 imgRefP = new Vector2(0, 0);
             Rectangle SourceMask = new Rectangle(0, 0, backBufferTexture[buffer2use].Width, backBufferTexture[buffer2use].Height);
-            float Rotation = MathHelper.ToRadians((float)rotation);
+            float Rotation = MathHelper.ToRadians(rotation);
             SpriteEffects FlipXY = SpriteEffects.None;
 
-            Color TempColor = new Color(0xff, 0xff, 0xff, 0xff); ;
+            Color TempColor = new Color(0xff, 0xff, 0xff, 0xff);
             Color ShadowColor = new Color(25, 25, 25, 180);
 
 

@@ -217,7 +217,7 @@ namespace javax.microedition.lcdui.game
                     int PosCuadroActualx = -this.rawWidth * CuadroActualx;
                     int PosCuadroActualy = -this.rawHeight * CuadroActualy;
 
-                    g.setClip(this.getX(), this.getY(), ((int)((float)(this.rawWidth))), ((int)((float)(this.rawHeight))));
+                    g.setClip(this.getX(), this.getY(), this.rawWidth, this.rawHeight);
 
                     g.drawImage(this.pic, this.getX() + PosCuadroActualx, this.getY()
                                     + PosCuadroActualy, (javax.microedition.lcdui.Graphics.TOP 
@@ -235,7 +235,7 @@ namespace javax.microedition.lcdui.game
                             if (this.trails != null) {
                                 foreach (long[] Trail in List) {
                                     byte AlphaDecreaser = ((byte)((this.AlphaFactor * 0.3F) * (1 - ((java.lang.system.currentTimeMillis() - Trail[3]) / this.TRAIL_MS))));
-                                    g.drawImage(this.pics[((int)Trail[0])], ((int)Trail[1]), ((int)Trail[2]), ((int)(javax.microedition.lcdui.Graphics.TOP | javax.microedition.lcdui.Graphics.LEFT)), this.transform, this.rotation, this.ReferencePixel, this.ZoomFactor, AlphaDecreaser);
+                                    g.drawImage(this.pics[((int)Trail[0])], ((int)Trail[1]), ((int)Trail[2]), (javax.microedition.lcdui.Graphics.TOP | javax.microedition.lcdui.Graphics.LEFT), this.transform, this.rotation, this.ReferencePixel, this.ZoomFactor, AlphaDecreaser);
                                     if ((Trail[3] + this.TRAIL_MS) < java.lang.system.currentTimeMillis()) {
                                         this.trails.removeElement(Trail);
                                     }
@@ -255,22 +255,22 @@ namespace javax.microedition.lcdui.game
                                 int index = 0;
                                 Vector2[] list = new Vector2[List2.Count + 1];
                                 foreach (long[] Trail in List2) {
-                                    list[index] = new Vector2(((float)(Trail[1])), ((float)(Trail[2])));
+                                    list[index] = new Vector2(Trail[1], Trail[2]);
                                     if ((Trail[3] + this.TRAIL_MS) < java.lang.system.currentTimeMillis()) {
                                         this.trails.removeElement(Trail);
                                     }
                                     index++;
                                 }
-                                list[index] = new Vector2(((float)(this.getX())), ((float)(this.getY())));
-                                g.setBlendMode(1);
+                                list[index] = new Vector2(this.getX(), this.getY());
+                                g.setBlendMode(Graphics.BLEND_ADDITIVE);
                                 if (index > 4) {
                                     for (float MotionBlurAlpha = 0.0F; MotionBlurAlpha <= 1.1; MotionBlurAlpha += 0.05F) {
                                         Vector2 MotionBlur = Vector2.CatmullRom(list[0], list[((int)(System.Math.Ceiling(((double)(index) / 2))))], list[index], list[index], MotionBlurAlpha);
                                         byte AlphaDecreaser = ((byte)((this.AlphaFactor * 0.5F) * MotionBlurAlpha));
-                                        g.drawImage(this.pics[i], ((int)MotionBlur.X), ((int)MotionBlur.Y), ((int)(javax.microedition.lcdui.Graphics.TOP | javax.microedition.lcdui.Graphics.LEFT)), this.transform, this.rotation, this.ReferencePixel, this.ZoomFactor, AlphaDecreaser);
+                                        g.drawImage(this.pics[i], ((int)MotionBlur.X), ((int)MotionBlur.Y), (javax.microedition.lcdui.Graphics.TOP | javax.microedition.lcdui.Graphics.LEFT), this.transform, this.rotation, this.ReferencePixel, this.ZoomFactor, AlphaDecreaser);
                                     }
                                 }
-                                g.setBlendMode(2);
+                                g.setBlendMode(Graphics.BLEND_ALPHABLEND);
                             }
                             long[] Status = new long[4];
                             Status[0] = i;
@@ -287,22 +287,22 @@ namespace javax.microedition.lcdui.game
                                     int IndexTrail = 0;
                                     Vector2[] listTrail = new Vector2[List3.Count + 1];
                                     foreach (long[] Trail in List3) {
-                                        listTrail[IndexTrail] = new Vector2(((float)(Trail[1])), ((float)(Trail[2])));
+                                        listTrail[IndexTrail] = new Vector2(Trail[1], Trail[2]);
                                         if ((Trail[3] + this.TRAIL_MS) < java.lang.system.currentTimeMillis()) {
                                             this.trails.removeElement(Trail);
                                         }
                                         IndexTrail++;
                                     }
-                                    listTrail[IndexTrail] = new Vector2(((float)(this.getX())), ((float)(this.getY())));
-                                    g.setBlendMode(1);
+                                    listTrail[IndexTrail] = new Vector2(this.getX(), this.getY());
+                                    g.setBlendMode(Graphics.BLEND_ADDITIVE);
                                     if (IndexTrail > 4) {
                                         for (float TrailAlpha = 0.0F; TrailAlpha <= 1.1; TrailAlpha += 0.1F) {
                                             Vector2 MotionBlur = Vector2.CatmullRom(listTrail[0], listTrail[((int)(System.Math.Ceiling(((double)(IndexTrail) / 2))))], listTrail[IndexTrail], listTrail[IndexTrail], TrailAlpha);
                                             byte AlphaDecreaser = ((byte)((this.AlphaFactor * 0.25F) * TrailAlpha));
-                                            g.drawImage(this.pics[i], ((int)MotionBlur.X), ((int)MotionBlur.Y), ((int)(javax.microedition.lcdui.Graphics.TOP | javax.microedition.lcdui.Graphics.LEFT)), this.transform, this.rotation, this.ReferencePixel, this.ZoomFactor, AlphaDecreaser);
+                                            g.drawImage(this.pics[i], ((int)MotionBlur.X), ((int)MotionBlur.Y), (javax.microedition.lcdui.Graphics.TOP | javax.microedition.lcdui.Graphics.LEFT), this.transform, this.rotation, this.ReferencePixel, this.ZoomFactor, AlphaDecreaser);
                                         }
                                     }                                    
-                                    g.setBlendMode(2);
+                                    g.setBlendMode(Graphics.BLEND_ALPHABLEND);
                                 }
                                 long[] Status3 = new long[4];
                                 Status3[0] = i;
@@ -317,7 +317,7 @@ namespace javax.microedition.lcdui.game
                     }
                 }
 
-                g.drawImage(this.pics[i], this.getX(), this.getY(), ((int)(javax.microedition.lcdui.Graphics.TOP | javax.microedition.lcdui.Graphics.LEFT)), this.transform, this.rotation, this.ReferencePixel, this.ZoomFactor, this.AlphaFactor);
+                g.drawImage(this.pics[i], this.getX(), this.getY(), (javax.microedition.lcdui.Graphics.TOP | javax.microedition.lcdui.Graphics.LEFT), this.transform, this.rotation, this.ReferencePixel, this.ZoomFactor, this.AlphaFactor);
             }
         }
 
@@ -420,7 +420,7 @@ namespace javax.microedition.lcdui.game
         public void defineReferencePixel(int x, int y) {
             this.refX = x;
             this.refY = y;
-            this.ReferencePixel = new Vector2(((float)(x)), ((float)(y)));
+            this.ReferencePixel = new Vector2(x, y);
         }
         
         public void setTransform(int transf) {
@@ -516,8 +516,7 @@ namespace javax.microedition.lcdui.game
         /// Defines the next frame in the sequence
         /// </summary>
         public void nextFrame() {
-            this.currentFrameIndex = (this.currentFrameIndex 
-                            = (this.currentFrameIndex + 1))
+            this.currentFrameIndex = (this.currentFrameIndex + 1)
                             % this.getFrameSequenceLength();
         }
 
@@ -525,8 +524,7 @@ namespace javax.microedition.lcdui.game
         /// Defines the prev frame in the sequence
         /// </summary>
         public void prevFrame() {
-            this.currentFrameIndex = (this.currentFrameIndex 
-                            = (this.currentFrameIndex - 1));
+            this.currentFrameIndex--;
             if ((this.currentFrameIndex < 0)) {
                 this.currentFrameIndex = (this.getFrameSequenceLength() - 1);
             }

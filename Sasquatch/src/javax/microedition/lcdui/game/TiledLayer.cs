@@ -177,8 +177,8 @@ namespace javax.microedition.lcdui.game{
 
 			if (numdrawcols == - 1)
 			{
-				numdrawcols = (int) ((clipW / this.cellWidth) + 1);
-				numdrawrows = (int) ((clipH / (this.cellHeight - this.overlap)) + 1);
+				numdrawcols = (clipW / this.cellWidth) + 1;
+				numdrawrows = (clipH / (this.cellHeight - this.overlap)) + 1;
 				
 				if (clipW % this.cellWidth > 0)
 				{
@@ -193,11 +193,11 @@ namespace javax.microedition.lcdui.game{
 			oldStartCol = startCol;
 			oldStartRow = startRow;
 
-			startCol = (int) System.Math.Max(0, ((- x + clipX) / this.cellWidth));
-			startRow = (int) System.Math.Max(0, (- y + clipY) / (this.cellHeight - this.overlap));
+			startCol = System.Math.Max(0, ((- x + clipX) / this.cellWidth));
+			startRow = System.Math.Max(0, (- y + clipY) / (this.cellHeight - this.overlap));
 
-			endCol = (int) System.Math.Min(this.startCol + this.numdrawcols, this.columns);
-			endRow = (int) System.Math.Min((int) (startRow + numdrawrows), this.rows);
+			endCol = System.Math.Min(this.startCol + this.numdrawcols, this.columns);
+			endRow = System.Math.Min(startRow + numdrawrows, this.rows);
 
 			int cellY = - (this.cellHeight);
 			
@@ -230,7 +230,7 @@ namespace javax.microedition.lcdui.game{
 							
 							if (tileIndex < 0)
 							{
-								tileIndex = (byte) 1;
+								tileIndex = 1;
 							}
 							
 							if (this.animatedTiles != null)
@@ -253,8 +253,8 @@ namespace javax.microedition.lcdui.game{
 							int tx = (tileIndex - 1) % tilesInRow;
 							int ty = (tileIndex - 1) / tilesInRow;
 
-							this.deltaX = (int) ((startCol * this.cellWidth) + x);
-							this.deltaY = (int) ((startRow * (this.cellHeight - this.overlap)) + y);
+							this.deltaX = (startCol * this.cellWidth) + x;
+							this.deltaY = (startRow * (this.cellHeight - this.overlap)) + y;
 							int saveClipX = g.getClipX();
 							int saveClipY = g.getClipY();
 							int saveClipW = g.getClipWidth();
@@ -273,7 +273,7 @@ namespace javax.microedition.lcdui.game{
 					
 					if (tileIndex2 < 0)
 					{
-						tileIndex2 = (byte) 1;
+						tileIndex2 = 1;
 					}
 					
 					if (this.animatedTiles != null)
@@ -285,7 +285,7 @@ namespace javax.microedition.lcdui.game{
 							if (sequence2[0] == tileIndex2)
 							{
 								if (gridcounter[col, row] >= sequence2.Length - 2)
-									gridcounter[col, row] = (byte) 0;
+									gridcounter[col, row] = 0;
 								else
 									gridcounter[col, row]++;
 								
@@ -298,8 +298,8 @@ namespace javax.microedition.lcdui.game{
 					cellX += this.cellWidth;
 					int tx2 = (tileIndex2 - 1) % tilesInRow;
 					int ty2 = (tileIndex2 - 1) / tilesInRow;
-					this.deltaX = (int) ((startCol * this.cellWidth) + x);
-					this.deltaY = (int) ((startRow * (this.cellHeight - this.overlap)) + y);
+					this.deltaX = (startCol * this.cellWidth) + x;
+					this.deltaY = (startRow * (this.cellHeight - this.overlap)) + y;
 					g.setClip(clipX, clipY, clipW, clipH);
 
 					if (tileIndex2 != 0 && this.priority[col, row] == 0)
@@ -341,12 +341,12 @@ namespace javax.microedition.lcdui.game{
 
 		public int getCellHeight()
 		{
-			return (int) this.cellHeight - this.overlap;
+			return this.cellHeight - this.overlap;
 		}
 
 		public int getCellWidth()
 		{
-			return (int) this.cellWidth;
+			return this.cellWidth;
 		}
 
 		public int getColumns()
