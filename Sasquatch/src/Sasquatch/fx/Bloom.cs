@@ -29,8 +29,7 @@ namespace Sasquatch.fx
             Pan = pan;
             Zoom = zoom;
 
-            RenderTarget2D RT = (RenderTarget2D)spriteBatch.GraphicsDevice.GetRenderTargets()[0].RenderTarget;
-            dummyTexture = RT;
+            dummyTexture = (RenderTarget2D)spriteBatch.GraphicsDevice.GetRenderTargets()[0].RenderTarget;
 
         }
 

@@ -5,8 +5,7 @@ namespace java.io
 	public abstract class InputStream : Stream
 	{
         public static InputStream getResourceAsStream(string file){
-            Stream o = new FileInputStream(file);
-            return (InputStream)o;
+            return new FileInputStream(file);
         }
 	}
 }

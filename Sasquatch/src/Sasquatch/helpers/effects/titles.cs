@@ -51,15 +51,14 @@ namespace Sasquatch.helpers.effects
 				{
 					case (POPCASUAL) :
                         if (this.x <= 0 || this.x >= 2)
-                            this.x = (float)1.0;
+                            this.x = 1f;
                         if (this.y <= 0 || this.y >= 2)
-						    this.y = (float)1.0;
+						    this.y = 1f;
 
 						break;
 				}
 			}
-            Vector2 ret = new Vector2(x, y);
-            return ret;
+            return new Vector2(x, y);
 		}
 
 

@@ -19,8 +19,7 @@ namespace javax.microedition.media
         /// <returns>
         /// a Player corresponding to an integrated environment for rendering multimedia content such as video or sounds from InputStream.</returns>
         public static Player createPlayer(java.io.InputStream stream, string type) { 
-            Player plr = null;
-            return plr;
+            return null;
         }
         
         /// <summary>
@@ -30,8 +29,7 @@ namespace javax.microedition.media
         /// a string, which is based on URI, pointing to media resource</param>
         /// <returns></returns>
         public static Player createPlayer(string locator) {
-            Player plr = null;
-            return plr;
+            return null;
         }
         
         /// <summary>

@@ -44,22 +44,21 @@ namespace javax.microedition.rms
             if (db.size() >= header.Length) throw new InvalidOperationException("record store full: " + header.Length + " records");
             byte[] record = new byte[numBytes];
             Array.Copy(data, offset, record, 0, numBytes);
-            int id = db.Add(record);
-            return id;
+            return db.Add(record);
         }
 
         //Close a record store.
         public void closeRecordStore(){
             fs = File.Open(storeName, FileMode.Create, FileAccess.ReadWrite);
             Array.Clear(header, 0, header.Length);
-            int data = 0;
+            int index = 0;
             int last = 0;
             //calculate header
             foreach (byte[] curr in db)
             {
-                header[data] = curr.Length + last + 256;
+                header[index] = curr.Length + last + 256;
                 last += curr.Length;
-                data++;
+                index++;
             }
             //write header
             int addr=0;
@@ -138,9 +137,9 @@ namespace javax.microedition.rms
 
         //Returns an array of the names of record stores owned by the MIDlet suite.
         static string[] listRecordStores(){
-            string[] test = new string[1];
-            test[0] = recordStoreName;
-            return test;
+            string[] names = new string[1];
+            names[0] = recordStoreName;
+            return names;
         }
 
         //Open a record store associated with the given MIDlet suite.

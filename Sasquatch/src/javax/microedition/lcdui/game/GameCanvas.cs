@@ -162,20 +162,20 @@ namespace javax.microedition.lcdui.game
             this.defaultViewport.Width = GameConstants.BackBufferW;
             this.defaultViewport.Height = GameConstants.BackBufferH;
 
-            PresentationParameters pamas = g.GraphicsDevice.PresentationParameters;
-			pamas.BackBufferFormat = SurfaceFormat.Color;
+            PresentationParameters parameters = g.GraphicsDevice.PresentationParameters;
+			parameters.BackBufferFormat = SurfaceFormat.Color;
 
-			int surfaceX = pamas.BackBufferWidth;
-			int surfaceY = pamas.BackBufferHeight;
+			int surfaceX = parameters.BackBufferWidth;
+			int surfaceY = parameters.BackBufferHeight;
 
 			this.backTarget = new RenderTarget2D[3];
-			this.backTarget [0] = new RenderTarget2D (this.g.GraphicsDevice, surfaceX, surfaceY, false, pamas.BackBufferFormat, DepthFormat.None);
-			this.backTarget [1] = new RenderTarget2D (this.g.GraphicsDevice, surfaceX, surfaceY, false, pamas.BackBufferFormat, DepthFormat.None);
-			this.backTarget [2] = new RenderTarget2D (this.g.GraphicsDevice, surfaceX, surfaceY, false, pamas.BackBufferFormat, DepthFormat.None);
+			this.backTarget [0] = new RenderTarget2D (this.g.GraphicsDevice, surfaceX, surfaceY, false, parameters.BackBufferFormat, DepthFormat.None);
+			this.backTarget [1] = new RenderTarget2D (this.g.GraphicsDevice, surfaceX, surfaceY, false, parameters.BackBufferFormat, DepthFormat.None);
+			this.backTarget [2] = new RenderTarget2D (this.g.GraphicsDevice, surfaceX, surfaceY, false, parameters.BackBufferFormat, DepthFormat.None);
 
 			this.renderTarget = this.backTarget[0];
 
-			this.fxBuffer = new RenderTarget2D(this.g.GraphicsDevice, surfaceX, surfaceY, false, pamas.BackBufferFormat, DepthFormat.None);
+			this.fxBuffer = new RenderTarget2D(this.g.GraphicsDevice, surfaceX, surfaceY, false, parameters.BackBufferFormat, DepthFormat.None);
 
 			this.g.setFrameBuffers (this.backTarget, this.fxBuffer, this.renderTarget);
 		}
