@@ -141,12 +141,6 @@ namespace COCKTAILPARTY
                 }
             }
 
-            PlayerIndex pad1 = P1;
-            PlayerIndex pad2 = P2;
-
-            pad1 = P1;
-            pad2 = P2;
-
              if (showBuyMe)
              {
                  GamePadState pad = Microsoft.Xna.Framework.Input.GamePad.GetState(P1);

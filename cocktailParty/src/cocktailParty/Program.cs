@@ -16,9 +16,9 @@ namespace COCKTAILPARTY
 			GameConstants.ScreenW = 1280;
 			GameConstants.ScreenH = 720;
 			GameConstants.FPS = 50;
-			using (MidletEncapsulator token = new MidletEncapsulator())
+			using (MidletEncapsulator game = new MidletEncapsulator())
 			{
-				token.Run();
+				game.Run();
 			}
 		}
 	}
