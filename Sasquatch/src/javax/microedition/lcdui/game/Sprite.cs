@@ -341,7 +341,7 @@ namespace javax.microedition.lcdui.game
                 for (int i = 0; i < t.getColumns(); i++) {
                     for (int j = 0; j < t.getRows(); j++) {
 
-                        bool flag = (t.getCell(i, j) != 0) &&
+                        bool intersects = (t.getCell(i, j) != 0) &&
                         Sasquatch.helpers.Utils.intersecate(t.getX() + i * t.getCellWidth(),
                                         t.getY() + j * t.getCellHeight(),
                                         t.getCellWidth(), t.getCellHeight(),
@@ -349,7 +349,7 @@ namespace javax.microedition.lcdui.game
                                         + this.collisionY,
                                         this.collisionWidth, this.collisionHeight) &&
                         Sprite.IntersectPixels(new Rectangle(t.getX() + i * t.getCellWidth(), t.getY() + j * t.getCellHeight(), t.getCellWidth(), t.getCellHeight()), t.getTilePixels(t.getCell(i, j)), new Rectangle((this.getX() + this.collisionX), (this.getY() + this.collisionY), this.collisionWidth, this.collisionHeight), this.getPixelData());
-                        if (flag) {
+                        if (intersects) {
                             return true;
                         }
                     }
