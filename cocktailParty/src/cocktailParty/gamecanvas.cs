@@ -369,13 +369,13 @@ namespace COCKTAILPARTY
             if (gameAction != 0)
                 return gameAction;
 
-            if (kc == 6)
+            if (kc == GAME_A)
                 return GAME_A_PRESSED;
-            if (kc == 7)
+            if (kc == GAME_B)
                 return GAME_B_PRESSED;
-            if (kc == 21)
+            if (kc == P2_GAME_A)
                 return P2_GAME_A_PRESSED;
-            if (kc == 22)
+            if (kc == P2_GAME_B)
                 return P2_GAME_B_PRESSED;
 
             return 0;
