@@ -39,15 +39,22 @@ namespace Sasquatch.helpers
                 return;
             }
 
-            string filePath = Path.Combine(container.Path, container.TitleName + " SaveData.xml");
-            FileStream file = File.Open(filePath, FileMode.Create);
-            XmlSerializer serializer = new XmlSerializer(typeof(SaveGame));
+            try
+            {
+                string filePath = Path.Combine(container.Path, container.TitleName + " SaveData.xml");
+                using (FileStream file = File.Open(filePath, FileMode.Create))
+                {
+                    XmlSerializer serializer = new XmlSerializer(typeof(SaveGame));
 
-            serializer.Serialize(file, sg);
+                    serializer.Serialize(file, sg);
 
-            file.Flush();
-            file.Close();
-            container.Dispose();
+                    file.Flush();
+                }
+            }
+            finally
+            {
+                container.Dispose();
+            }
         }
 
         public bool isInited() { return state_inited; }
@@ -125,6 +132,7 @@ namespace Sasquatch.helpers
                 {
                     container.Dispose();
                     Save(sg);
+                    state_loaded = true;
                     return sg;
                 }
 
@@ -146,6 +154,7 @@ namespace Sasquatch.helpers
                     container.Dispose();
 
                     Save(sg);
+                    state_loaded = true;
                     return sg;
 
                 }
