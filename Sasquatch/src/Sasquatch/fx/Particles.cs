@@ -396,8 +396,8 @@ namespace Sasquatch.fx
 
             if (pixelLevel)
             {
-                return IntersectPixels(new Rectangle(this.getX() + collisionX, this.getY() + collisionY, collisionWidth, collisionHeight),
-                    pics_pixels[this.getFrameSequence()[currentFrameIndex]], new Rectangle(s.getX() + s.collisionX, s.getY() + s.collisionY, s.collisionWidth, s.collisionHeight),
+                return IntersectPixels(new Rectangle(this.getX() + collisionX, this.getY() + collisionY, collisionWidth, collisionHeight), new Rectangle(this.getX(), this.getY(), rawWidth, rawHeight),
+                    pics_pixels[this.getFrameSequence()[currentFrameIndex]], new Rectangle(s.getX() + s.collisionX, s.getY() + s.collisionY, s.collisionWidth, s.collisionHeight), new Rectangle(s.getX(), s.getY(), s.rawWidth, s.rawHeight),
                     s.getPixelData());
             }
             else
@@ -428,8 +428,8 @@ namespace Sasquatch.fx
                             t.getCellWidth(), t.getCellHeight(),
                             this.getX() + this.collisionX, this.getY() + this.collisionY,
                             this.collisionWidth, this.collisionHeight) &&
-                            IntersectPixels(new Rectangle(t.getX() + i * t.getCellWidth(), t.getY() + j * t.getCellHeight(), t.getCellWidth(), t.getCellHeight()), t.getTilePixels(t.getCell(i, j)),
-                            new Rectangle(this.getX() + collisionX, this.getY() + collisionY, collisionWidth, collisionHeight), this.getPixelData());
+                            IntersectPixels(new Rectangle(t.getX() + i * t.getCellWidth(), t.getY() + j * t.getCellHeight(), t.getCellWidth(), t.getCellHeight()), new Rectangle(t.getX() + i * t.getCellWidth(), t.getY() + j * t.getCellHeight(), t.getCellWidth(), t.getCellHeight()), t.getTilePixels(t.getCell(i, j)),
+                            new Rectangle(this.getX() + collisionX, this.getY() + collisionY, collisionWidth, collisionHeight), new Rectangle(this.getX(), this.getY(), rawWidth, rawHeight), this.getPixelData());
 
                         if (intersects)
                         {
@@ -466,8 +466,8 @@ namespace Sasquatch.fx
             return pics_pixels[this.getFrameSequence()[currentFrameIndex]];
         }
 
-        static Boolean IntersectPixels(Rectangle rectangleA, Color[] dataA,
-                               Rectangle rectangleB, Color[] dataB)
+        static Boolean IntersectPixels(Rectangle rectangleA, Rectangle frameA, Color[] dataA,
+                               Rectangle rectangleB, Rectangle frameB, Color[] dataB)
         {
             int top = Math.Max(rectangleA.Top, rectangleB.Top);
             int bottom = Math.Min(rectangleA.Bottom, rectangleB.Bottom);
@@ -479,10 +479,10 @@ namespace Sasquatch.fx
             {
                 for (int x = left; x < right; x++)
                 {
-                    Color colorA = dataA[(x - rectangleA.Left) +
-                                         (y - rectangleA.Top) * rectangleA.Width];
-                    Color colorB = dataB[(x - rectangleB.Left) +
-                                         (y - rectangleB.Top) * rectangleB.Width];
+                    Color colorA = dataA[(x - frameA.Left) +
+                                         (y - frameA.Top) * frameA.Width];
+                    Color colorB = dataB[(x - frameB.Left) +
+                                         (y - frameB.Top) * frameB.Width];
 
                     if (colorA.A != 0 && colorB.A != 0)
                         return true;

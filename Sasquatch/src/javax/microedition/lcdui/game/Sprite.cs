@@ -326,7 +326,7 @@ namespace javax.microedition.lcdui.game
                 return false;
             }
             if (pixelLevel) {
-                return Sprite.IntersectPixels(new Rectangle((this.getX() + this.collisionX), (this.getY() + this.collisionY), this.collisionWidth, this.collisionHeight), this.pics_pixels[this.getFrameSequence()[this.currentFrameIndex]], new Rectangle((s.getX() + s.collisionX), (s.getY() + s.collisionY), s.collisionWidth, s.collisionHeight), s.getPixelData());
+                return Sprite.IntersectPixels(new Rectangle((this.getX() + this.collisionX), (this.getY() + this.collisionY), this.collisionWidth, this.collisionHeight), new Rectangle(this.getX(), this.getY(), this.rawWidth, this.rawHeight), this.pics_pixels[this.getFrameSequence()[this.currentFrameIndex]], new Rectangle((s.getX() + s.collisionX), (s.getY() + s.collisionY), s.collisionWidth, s.collisionHeight), new Rectangle(s.getX(), s.getY(), s.rawWidth, s.rawHeight), s.getPixelData());
             }
             else {
                 return Sasquatch.helpers.Utils.intersecate((s.getX() + s.collisionX), (s.getY() + s.collisionY), s.collisionWidth, s.collisionHeight, (this.getX() + this.collisionX), (this.getY() + this.collisionY), this.collisionWidth, this.collisionHeight);
@@ -348,7 +348,7 @@ namespace javax.microedition.lcdui.game
                                         this.getX() + this.collisionX, this.getY() 
                                         + this.collisionY,
                                         this.collisionWidth, this.collisionHeight) &&
-                        Sprite.IntersectPixels(new Rectangle(t.getX() + i * t.getCellWidth(), t.getY() + j * t.getCellHeight(), t.getCellWidth(), t.getCellHeight()), t.getTilePixels(t.getCell(i, j)), new Rectangle((this.getX() + this.collisionX), (this.getY() + this.collisionY), this.collisionWidth, this.collisionHeight), this.getPixelData());
+                        Sprite.IntersectPixels(new Rectangle(t.getX() + i * t.getCellWidth(), t.getY() + j * t.getCellHeight(), t.getCellWidth(), t.getCellHeight()), new Rectangle(t.getX() + i * t.getCellWidth(), t.getY() + j * t.getCellHeight(), t.getCellWidth(), t.getCellHeight()), t.getTilePixels(t.getCell(i, j)), new Rectangle((this.getX() + this.collisionX), (this.getY() + this.collisionY), this.collisionWidth, this.collisionHeight), new Rectangle(this.getX(), this.getY(), this.rawWidth, this.rawHeight), this.getPixelData());
                         if (intersects) {
                             return true;
                         }
@@ -374,8 +374,8 @@ namespace javax.microedition.lcdui.game
             return this.pics_pixels[this.getFrameSequence()[this.currentFrameIndex]];
         }
 
-        private static bool IntersectPixels(Rectangle rectangleA, 
-                        Color[] dataA, Rectangle rectangleB, Color[] dataB) {
+        private static bool IntersectPixels(Rectangle rectangleA, Rectangle frameA, 
+                        Color[] dataA, Rectangle rectangleB, Rectangle frameB, Color[] dataB) {
             int top = System.Math.Max(rectangleA.Top, rectangleB.Top);
             int bottom = System.Math.Min(rectangleA.Bottom, rectangleB.Bottom);
 
@@ -384,10 +384,10 @@ namespace javax.microedition.lcdui.game
 
             for (int y = top; y < bottom; y++) {
                 for (int x = left; x < right; x++) {
-                    int indexA = (x - rectangleA.Left) + ((y - rectangleA.Top) 
-                                    * rectangleA.Width);
-                    int indexB = (x - rectangleB.Left) + ((y - rectangleB.Top) 
-                                    * rectangleB.Width);
+                    int indexA = (x - frameA.Left) + ((y - frameA.Top) 
+                                    * frameA.Width);
+                    int indexB = (x - frameB.Left) + ((y - frameB.Top) 
+                                    * frameB.Width);
 
                     if ((indexA >= 0) && (indexA < dataA.Length) && (indexB >= 0) 
                                     && (indexB < dataB.Length)) {
