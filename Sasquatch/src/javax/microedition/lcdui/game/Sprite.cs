@@ -234,7 +234,7 @@ namespace javax.microedition.lcdui.game
                             System.Collections.ArrayList List = ((System.Collections.ArrayList)(this.trails.Clone()));
                             if (this.trails != null) {
                                 foreach (long[] Trail in List) {
-                                    byte AlphaDecreaser = ((byte)((this.AlphaFactor * 0.3F) * (1 - ((java.lang.system.currentTimeMillis() - Trail[3]) / this.TRAIL_MS))));
+                                    byte AlphaDecreaser = ((byte)((this.AlphaFactor * 0.3F) * (1 - ((float)(java.lang.system.currentTimeMillis() - Trail[3]) / this.TRAIL_MS))));
                                     g.drawImage(this.pics[((int)Trail[0])], ((int)Trail[1]), ((int)Trail[2]), (javax.microedition.lcdui.Graphics.TOP | javax.microedition.lcdui.Graphics.LEFT), this.transform, this.rotation, this.ReferencePixel, this.ZoomFactor, AlphaDecreaser);
                                     if ((Trail[3] + this.TRAIL_MS) < java.lang.system.currentTimeMillis()) {
                                         this.trails.removeElement(Trail);
