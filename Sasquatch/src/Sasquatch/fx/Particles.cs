@@ -317,7 +317,7 @@ namespace Sasquatch.fx
                             new Vector2((float)(p[0] + g.getTranslateX()), (float)(p[1] + g.getTranslateY())),
                             null,
                             Microsoft.Xna.Framework.Color.White,
-                            1.0f,
+                            MathHelper.ToRadians(rotation),
                             Vector2.Zero,
                             (float)p[4],
                             Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 1);
