@@ -165,6 +165,7 @@ namespace Sasquatch.fx
             exausted = false;
             inited = true;
             firsttimerun = true;
+            parts.Clear();
             createParticles(color);
 
         }
