@@ -11,7 +11,7 @@ namespace java.lang
 		public static long currentTimeMillis()
 		{
 			// Doesn't take leap seconds into account
-			return (System.DateTime.Now.Ticks/10000);
+			return System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 		}
 	}
 }
