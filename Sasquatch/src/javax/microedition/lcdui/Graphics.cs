@@ -105,6 +105,11 @@ namespace javax.microedition.lcdui
 
             switch (BLENDMODE)
             {
+                case BLEND_NONE:
+                    spriteBatch.End();
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
+
+                    break;
                 case BLEND_ALPHABLEND:
                     spriteBatch.End();
                     spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
@@ -197,6 +202,11 @@ namespace javax.microedition.lcdui
 
         public void drawImage(Image img, int x, int y, int anchor, int transformation, int rot, Vector2 refP, float ZoomFactor, byte alpha)
         {
+            if ((anchor & HCENTER) != 0) x -= img.getWidth() / 2;
+            else if ((anchor & RIGHT) != 0) x -= img.getWidth();
+            if ((anchor & VCENTER) != 0) y -= img.getHeight() / 2;
+            else if ((anchor & BOTTOM) != 0) y -= img.getHeight();
+
             x += translateX;
             y += translateY;
 
@@ -272,6 +282,8 @@ namespace javax.microedition.lcdui
 
             DestPosition.X += toDraw.X;
             DestPosition.Y += toDraw.Y;
+            ShadowPosition.X += toDraw.X;
+            ShadowPosition.Y += toDraw.Y;
 
             if (SHADOW) spriteBatch.Draw(img, ShadowPosition, toDraw, ShadowColor, Rotation, refP, ZoomFactor, FlipXY, 0f);
 
