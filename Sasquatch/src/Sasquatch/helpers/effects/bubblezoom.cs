@@ -8,6 +8,7 @@ namespace Sasquatch.helpers.effects
         {
             firstrun = true;
             TYPE = type;
+            this.duration = duration;
             startTime = java.lang.system.currentTimeMillis();
             localTime = startTime;
             x = 1f;
@@ -35,6 +36,7 @@ namespace Sasquatch.helpers.effects
         long startTime;
         long localTime;
         int whicheffect;
+        int duration;
 
         float x;
         float y;
@@ -101,7 +103,7 @@ namespace Sasquatch.helpers.effects
             x += step_factor * intensity/ 10;
             y += step_factor * intensity/ 10;
 
-            return 1.0f - ((float)timedif / 3000);
+            return 1.0f - ((float)timedif / duration);
         }
 
         //generate zoomfactor for bubble effect
