@@ -49,7 +49,6 @@ namespace javax.microedition.rms
 
         //Close a record store.
         public void closeRecordStore(){
-            fs = File.Open(storeName, FileMode.Create, FileAccess.ReadWrite);
             Array.Clear(header, 0, header.Length);
             int index = 0;
             int last = 0;
@@ -60,21 +59,28 @@ namespace javax.microedition.rms
                 last += curr.Length;
                 index++;
             }
-            //write header
-            int addr=0;
-            foreach(int val in header)
+            fs = File.Open(storeName, FileMode.Create, FileAccess.ReadWrite);
+            try
             {
-                byte[] out_header = BitConverter.GetBytes(val);
-                fs.Write(out_header, 0, 4);
-                addr += 4;
-            }
+                //write header
+                int addr=0;
+                foreach(int val in header)
+                {
+                    byte[] out_header = BitConverter.GetBytes(val);
+                    fs.Write(out_header, 0, 4);
+                    addr += 4;
+                }
             
-            //write content
-            foreach (byte[] curr in db)
-            {
-                fs.Write(curr, 0, curr.Length);
+                //write content
+                foreach (byte[] curr in db)
+                {
+                    fs.Write(curr, 0, curr.Length);
+                }
             }
-            fs.Close();
+            finally
+            {
+                fs.Close();
+            }
         }
 
         //Deletes the record from the record store; its ID stays taken, by an empty record.
@@ -144,11 +150,13 @@ namespace javax.microedition.rms
 
         //Open a record store associated with the given MIDlet suite.
         public static RecordStore openRecordStore(string recordStoreName, bool createIfNecessary){
+            if (!createIfNecessary && !File.Exists(recordStoreName)) throw new FileNotFoundException("record store not found: " + recordStoreName);
             return new RecordStore(recordStoreName);
         }
 
         //Open a record store associated with the given MIDlet suite.
         public static RecordStore openRecordStore(string recordStoreName, bool createIfNecessary, int authmode, bool writable){
+            if (!createIfNecessary && !File.Exists(recordStoreName)) throw new FileNotFoundException("record store not found: " + recordStoreName);
             return new RecordStore(recordStoreName);
         }
 
