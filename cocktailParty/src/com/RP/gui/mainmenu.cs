@@ -1044,7 +1044,7 @@ namespace com.RP.gui
                             string fs = f.Measure.Value;
                             try
                             {
-                                a = Single.Parse(fs, NumberStyles.Float);
+                                a = Single.Parse(fs, NumberStyles.Float, CultureInfo.InvariantCulture);
                                 fl = true;
                             }
                             catch (Exception)
@@ -1054,7 +1054,7 @@ namespace com.RP.gui
                                     fs = fs.Replace(",", ".");
                                     try
                                     {
-                                        a = Single.Parse(fs, NumberStyles.Float);
+                                        a = Single.Parse(fs, NumberStyles.Float, CultureInfo.InvariantCulture);
                                         fl = true;
                                     }
                                     catch (Exception)
