@@ -185,9 +185,10 @@ namespace com.RP.gui
 			for (i = 0; i < length; i++)
 			{
 				char c = s.ToCharArray()[i];
-				if (c == ' ')
+				if (c == ' ' || c == '_')
 				{
 					width += FONT_DATA[this.fontIndex][FONT_INDEX_SPACE_WIDTH];
+					prev = -1;
 				}
 				else
 				{
