@@ -144,7 +144,7 @@ namespace com.RP.gui
             }
 
             maxlines = ((boxH - borderV * 2) / boxFont.getHeight()) - 1; //get the primary lines amont to be drawn per page
-            if (maxlines == 0) maxlines++; //If the box height is even less than one lineline
+            if (maxlines <= 0) maxlines = 1; //If the box height is even less than one lineline
 
             rows.setSize(0);
             compose(Text); //Chop into pieces
