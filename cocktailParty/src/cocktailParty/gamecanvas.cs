@@ -305,7 +305,7 @@ namespace COCKTAILPARTY
                 long sens = keySensivity;
             }
 
-            r = keyStatus;
+            r |= keyStatus;
 
             return r;
         }
