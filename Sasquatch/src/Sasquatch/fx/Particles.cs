@@ -422,6 +422,7 @@ namespace Sasquatch.fx
                 {
                     for (int j = 0; j < t.getRows(); j++)
                     {
+                        Rectangle cell = new Rectangle(t.getX() + i * t.getCellWidth(), t.getY() + j * t.getCellHeight(), t.getCellWidth(), t.getCellHeight());
                         bool intersects = false;
                         intersects = t.getCell(i, j) != 0 && Sasquatch.helpers.Utils.intersecate(
                             t.getX() + i * t.getCellWidth(),
@@ -429,7 +430,7 @@ namespace Sasquatch.fx
                             t.getCellWidth(), t.getCellHeight(),
                             this.getX() + this.collisionX, this.getY() + this.collisionY,
                             this.collisionWidth, this.collisionHeight) &&
-                            IntersectPixels(new Rectangle(t.getX() + i * t.getCellWidth(), t.getY() + j * t.getCellHeight(), t.getCellWidth(), t.getCellHeight()), new Rectangle(t.getX() + i * t.getCellWidth(), t.getY() + j * t.getCellHeight(), t.getCellWidth(), t.getCellHeight()), t.getTilePixels(t.getCell(i, j)),
+                            IntersectPixels(cell, cell, t.getTilePixels(t.getCell(i, j)),
                             new Rectangle(this.getX() + collisionX, this.getY() + collisionY, collisionWidth, collisionHeight), new Rectangle(this.getX(), this.getY(), rawWidth, rawHeight), this.getPixelData());
 
                         if (intersects)

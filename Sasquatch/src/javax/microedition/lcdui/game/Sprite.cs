@@ -340,7 +340,7 @@ namespace javax.microedition.lcdui.game
             if (pixelLevel) {
                 for (int i = 0; i < t.getColumns(); i++) {
                     for (int j = 0; j < t.getRows(); j++) {
-
+                        Rectangle cell = new Rectangle(t.getX() + i * t.getCellWidth(), t.getY() + j * t.getCellHeight(), t.getCellWidth(), t.getCellHeight());
                         bool intersects = (t.getCell(i, j) != 0) &&
                         Sasquatch.helpers.Utils.intersecate(t.getX() + i * t.getCellWidth(),
                                         t.getY() + j * t.getCellHeight(),
@@ -348,7 +348,7 @@ namespace javax.microedition.lcdui.game
                                         this.getX() + this.collisionX, this.getY() 
                                         + this.collisionY,
                                         this.collisionWidth, this.collisionHeight) &&
-                        Sprite.IntersectPixels(new Rectangle(t.getX() + i * t.getCellWidth(), t.getY() + j * t.getCellHeight(), t.getCellWidth(), t.getCellHeight()), new Rectangle(t.getX() + i * t.getCellWidth(), t.getY() + j * t.getCellHeight(), t.getCellWidth(), t.getCellHeight()), t.getTilePixels(t.getCell(i, j)), new Rectangle((this.getX() + this.collisionX), (this.getY() + this.collisionY), this.collisionWidth, this.collisionHeight), new Rectangle(this.getX(), this.getY(), this.rawWidth, this.rawHeight), this.getPixelData());
+                        Sprite.IntersectPixels(cell, cell, t.getTilePixels(t.getCell(i, j)), new Rectangle((this.getX() + this.collisionX), (this.getY() + this.collisionY), this.collisionWidth, this.collisionHeight), new Rectangle(this.getX(), this.getY(), this.rawWidth, this.rawHeight), this.getPixelData());
                         if (intersects) {
                             return true;
                         }
